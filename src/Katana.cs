@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using com.ootii.Messages;
-using DG.Tweening;
-using DG.Tweening.Core;
 
 /// <summary>
 /// Melee weapon with a two-step slash combo. A head hit during a slash triggers a short slow motion

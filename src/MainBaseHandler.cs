@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.ootii.Messages;
 using PassingData;
-using LitJson;
-using CnControls;
 
 /// <summary>
 /// Binding slot data and slot game object

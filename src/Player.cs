@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ObjectPool;
 
 /// <summary>
 /// Owns the two mounted weapons, the one in hand, scoped zoom state and player HP; armor HP is held

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Constants;
+using static Constants;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -161,7 +161,7 @@ public class StoreScene : MonoBehaviour
             btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() =>
             {
-                aboutToBuyProductID = listProducts[int.Parse(child.name)].abstractProductID;
+                aboutToBuyProductID = listProducts[int.Parse(child.name)].storeAbstractID;
 
                 if (GameUtils.Ins.InitIAPBeforeAction(BuyProduct)) DialogMan.Ins.ShowWaiting(true);
             });
@@ -220,7 +220,7 @@ public class StoreScene : MonoBehaviour
             btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() =>
             {
-                aboutToBuyProductID = listProducts[int.Parse(child.name)].abstractProductID;
+                aboutToBuyProductID = listProducts[int.Parse(child.name)].storeAbstractID;
 
                 GameUtils.Ins.InitIAPBeforeAction(BuyProduct);
             });

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Constants;
+using static Constants;
 using UnityEngine.UI;
 
 public class WeaponShopScene : MonoBehaviour

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// The configuration of one achievement.
+/// </summary>
+[Serializable]
+public class ArchievementCfg
+{
+}

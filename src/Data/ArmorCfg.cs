@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// One armor level: its hit points.
+/// </summary>
+[Serializable]
+public class ArmorCfg
+{
+    public int hp;
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// The reward of one day of the daily login bonus.
+/// </summary>
+[Serializable]
+public class DailyBonusCfg
+{
+}

@@ -1,0 +1,23 @@
+using System;
+
+/// <summary>
+/// A gun's stats: damage, accuracy, fire rate, recoil and reload time.
+/// </summary>
+[Serializable]
+public class GunTechnicalProperties
+{
+    public float dmg;
+    public float acc;
+    public float fRate;
+    public float reCoil;
+    public float reloadTime;
+
+    public GunTechnicalProperties()
+    {
+    }
+
+    public GunTechnicalProperties(GunTechnicalProperties other)
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// An item the player owns and how many.
+/// </summary>
+[Serializable]
+public class PlayerItem
+{
+    public int amount;
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// One of the player's quests.
+/// </summary>
+[Serializable]
+public class Quest
+{
+}

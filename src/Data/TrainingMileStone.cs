@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// One milestone of the player's training.
+/// </summary>
+[Serializable]
+public class TrainingMileStone
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The Glock, on the prefab Glock_WithHand.
+/// </summary>
+public class GunGlock : BaseGun
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The KSG, on the prefab KSG_WithHand.
+/// </summary>
+public class GunKSG : BaseGun
+{
+}

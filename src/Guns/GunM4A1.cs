@@ -1,0 +1,6 @@
+/// <summary>
+/// The M4A1, on the prefab M4A1_WithHand.
+/// </summary>
+public class GunM4A1 : BaseGun
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The P90, on the prefab P90_WithHand.
+/// </summary>
+public class GunP90 : BaseGun
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The P90 VIP, on the prefab P90VIP_WithHand.
+/// </summary>
+public class GunP90VIP : BaseGun
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The daily login bonus dialog.
+/// </summary>
+public class DialogDailyLogin : MonoBehaviour
+{
+}

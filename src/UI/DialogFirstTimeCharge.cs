@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The first purchase promotion dialog.
+/// </summary>
+public class DialogFirstTimeCharge : MonoBehaviour
+{
+}

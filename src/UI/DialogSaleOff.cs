@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The Tesla sale dialog.
+/// </summary>
+public class DialogSaleOff : MonoBehaviour
+{
+}

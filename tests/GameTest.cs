@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from an empty engine, with the scenes registered and its own save folder.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "zombie-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        GameScenes.Register();
+        Host.Reset();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        if (Directory.Exists(dataPath))
+            Directory.Delete(dataPath, true);
+    }
+}
