@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,21 +8,24 @@ public class CText : MonoBehaviour
 {
     public void SetText(string text)
     {
-        throw new NotImplementedException();
+        GetTextComp().text = text;
     }
 
+    /// <summary>
+    /// The flag asks for localisation; the game has one language, so the text is shown as it is.
+    /// </summary>
     public void SetText(string text, bool localize)
     {
-        throw new NotImplementedException();
+        SetText(text);
     }
 
     public void SetText(LanString text)
     {
-        throw new NotImplementedException();
+        SetText(text.ToString());
     }
 
     public Text GetTextComp()
     {
-        throw new NotImplementedException();
+        return GetComponent<Text>();
     }
 }
