@@ -177,6 +177,10 @@ public static class Constants
     public enum OutPostUpgradeID
     {
         None = 0,
+        Wall1,
+        Wall2,
+        Turrel1,
+        Turrel2,
     }
 
     public enum M_SlotUpgradeType

@@ -143,6 +143,7 @@ public class GunAK47VIP : BaseGun
         // during the reload.
         EventManager.fire(Constants.ZCEvent.GunReleaseTrigger.ToString(), EventMessage.Create(transform, null));
         gunState = GunState.Reload;
+        EventManager.fire(Constants.ZCEvent.AK47VIP_Reload.ToString());
         IngameHUD.Ins.ShowOutOfAmmo(false);
         animator.SetTrigger("Reload");
         // The state returns to IdleOrShoot only after reloadTime, so pull and reload requests are

@@ -261,7 +261,7 @@ public class Player : MonoBehaviour
 		}, 60, 30, 0.5f);
 	}
 		
-	void Start()
+	void Awake()
 	{
 		weaponContainer = Utils.FindDeepChild(this.transform, "Player");
 

@@ -4,51 +4,42 @@ using UnityEngine;
 /// <summary>
 /// The game controller in the Menu scene, kept across scenes.
 /// </summary>
-public class Controller : MonoBehaviour
+public partial class Controller : MonoBehaviour
 {
     public static Controller Ins;
 
     public bool showedFirstTimeChargePromotion;
     public bool showedPopupTeslaSale;
 
+    private bool saveScheduled;
+
     void Awake()
     {
+        if (Ins != null && Ins != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Ins = this;
+        DontDestroyOnLoad(gameObject);
+        Configurator.Load();
+        PlayerSave.Load();
+        InitMenus();
     }
 
-    public bool CanPerformSlowMo(BaseZombie zombie, HitInfo hitInfo)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void PerformSlowMo(BaseZombie zombie, HitInfo hitInfo, Action onDone)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void DrawZombieHitBlood(Vector3 point)
-    {
-        throw new NotImplementedException();
-    }
-
-    public Player GetPlayer()
-    {
-        throw new NotImplementedException();
-    }
-
-    public int GetUsingGunAvailableBullets()
-    {
-        throw new NotImplementedException();
-    }
-
-    public int ReloadPlayerGun(Constants.ZCWeapon weapon, int missingBullets)
-    {
-        throw new NotImplementedException();
-    }
-
+    /// <summary>
+    /// Saves once on the next frame, however many changes ask for it before then.
+    /// </summary>
     public void SchedulePlayerSave()
     {
-        throw new NotImplementedException();
+        if (saveScheduled)
+            return;
+        saveScheduled = true;
+        Invoker.invokeLaterFrame(() =>
+        {
+            saveScheduled = false;
+            PlayerSave.Ins.Save();
+        });
     }
 
     public void SetChooseMap(MapDataParser.Map map)
@@ -57,36 +48,6 @@ public class Controller : MonoBehaviour
     }
 
     public void SetChooseMapLevel(int level)
-    {
-        throw new NotImplementedException();
-    }
-
-    public GunTechnicalProperties CreatePlayerGunProperties(GunConfigurator gunCfg)
-    {
-        throw new NotImplementedException();
-    }
-
-    public RectTransform getCanvasRect()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void AddMoney()
-    {
-        throw new NotImplementedException();
-    }
-
-    public bool IsTeslaSaleAvailable()
-    {
-        throw new NotImplementedException();
-    }
-
-    public bool CanPopupTeslaSale()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void UpdateRemoteData()
     {
         throw new NotImplementedException();
     }

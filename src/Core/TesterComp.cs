@@ -1,30 +1,30 @@
-using System;
-
 /// <summary>
-/// Debug and designer hooks for testing the game.
+/// Debug and designer hooks for testing the game; off in normal play, where each hook changes nothing.
 /// </summary>
 public class TesterComp
 {
     private static TesterComp ins;
     public static TesterComp Ins { get { if (ins == null) ins = new TesterComp(); return ins; } }
 
+    /// <summary>Shows the world map's designer tool box (a tester's switch).</summary>
+    public bool showDesignerToolBox;
+
     public void AfterZombieGetHit(BaseZombie zombie)
     {
-        throw new NotImplementedException();
     }
 
     public int ForceShowDialogDailyBonus(int currentDay, int lastLoginDay)
     {
-        throw new NotImplementedException();
+        return currentDay;
     }
 
     public int MakeQuickPlayLevel(int level)
     {
-        throw new NotImplementedException();
+        return level;
     }
 
     public bool IsShowDesignerTooBox()
     {
-        throw new NotImplementedException();
+        return showDesignerToolBox;
     }
 }

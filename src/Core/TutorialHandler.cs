@@ -1,7 +1,5 @@
-using System;
-
 /// <summary>
-/// Tells whether the tutorial is running.
+/// Tells whether the tutorial is running: until the first mission is finished.
 /// </summary>
 public class TutorialHandler
 {
@@ -10,6 +8,6 @@ public class TutorialHandler
 
     public bool IsTutorialAvailable()
     {
-        throw new NotImplementedException();
+        return PlayerSave.Ins.GetListFinishedMissionIdx().Count == 0;
     }
 }

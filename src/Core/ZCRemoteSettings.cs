@@ -1,20 +1,20 @@
-using System;
-
 /// <summary>
-/// Settings fetched from the remote server, and whether fresh ones have arrived.
+/// Settings fetched from the remote server, and whether fresh ones have arrived (none reach this build).
 /// </summary>
 public class ZCRemoteSettings
 {
     private static ZCRemoteSettings ins;
     public static ZCRemoteSettings Ins { get { if (ins == null) ins = new ZCRemoteSettings(); return ins; } }
 
+    private bool dataAvailable;
+
     public bool IsDataAvailable()
     {
-        throw new NotImplementedException();
+        return dataAvailable;
     }
 
     public void SetDataAvailable(bool available)
     {
-        throw new NotImplementedException();
+        dataAvailable = available;
     }
 }

@@ -6,4 +6,6 @@ using System;
 [Serializable]
 public class DailyBonusCfg
 {
+    public int dollar;
+    public int gold;
 }

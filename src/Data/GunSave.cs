@@ -6,12 +6,23 @@ using System;
 [Serializable]
 public class GunSave
 {
+    public Constants.ZCWeapon weapon;
     public bool equipped;
     public int currentBullet;
     public int currentStarIdx;
 
+    public GunSave()
+    {
+    }
+
+    /// <summary>
+    /// The last argument's meaning is not visible in the callers (1 from the shop, 0 from the sale); it is not kept.
+    /// </summary>
     public GunSave(Constants.ZCWeapon weapon, bool equipped, int currentStarIdx, int currentBullet, int clips)
     {
-        throw new NotImplementedException();
+        this.weapon = weapon;
+        this.equipped = equipped;
+        this.currentStarIdx = currentStarIdx;
+        this.currentBullet = currentBullet;
     }
 }

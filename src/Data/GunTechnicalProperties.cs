@@ -18,6 +18,10 @@ public class GunTechnicalProperties
 
     public GunTechnicalProperties(GunTechnicalProperties other)
     {
-        throw new NotImplementedException();
+        dmg = other.dmg;
+        acc = other.acc;
+        fRate = other.fRate;
+        reCoil = other.reCoil;
+        reloadTime = other.reloadTime;
     }
 }

@@ -7,18 +7,21 @@ using System.Collections.Generic;
 [Serializable]
 public class M_OutPost
 {
+    public int id;
+    public List<M_Slot> slots;
+
     public List<M_Slot> GetListSlots()
     {
-        throw new NotImplementedException();
+        return slots;
     }
 
     public M_Slot GetSlot(string slotName)
     {
-        throw new NotImplementedException();
+        return slots.Find(slot => slot.slotName == slotName);
     }
 
     public int GetID()
     {
-        throw new NotImplementedException();
+        return id;
     }
 }

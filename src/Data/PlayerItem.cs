@@ -6,5 +6,6 @@ using System;
 [Serializable]
 public class PlayerItem
 {
+    public Constants.ItemID itemID;
     public int amount;
 }

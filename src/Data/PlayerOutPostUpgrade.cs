@@ -6,13 +6,21 @@ using System;
 [Serializable]
 public class PlayerOutPostUpgrade
 {
+    public int outPostID;
     public Constants.OutPostUpgradeID upgradeID;
     public int slotID;
     public bool activated;
     public int startIdx;
 
+    public PlayerOutPostUpgrade()
+    {
+    }
+
     public PlayerOutPostUpgrade(int outPostID, int slotID, Constants.OutPostUpgradeID upgradeID, bool activated)
     {
-        throw new NotImplementedException();
+        this.outPostID = outPostID;
+        this.slotID = slotID;
+        this.upgradeID = upgradeID;
+        this.activated = activated;
     }
 }

@@ -3,4 +3,8 @@
 /// </summary>
 public class GunAK47 : BaseGun
 {
+    public override Constants.ZCWeapon GetWeaponName()
+    {
+        return Constants.ZCWeapon.AK47;
+    }
 }

@@ -3,4 +3,8 @@
 /// </summary>
 public class GunGlock : BaseGun
 {
+    public override Constants.ZCWeapon GetWeaponName()
+    {
+        return Constants.ZCWeapon.Glock;
+    }
 }

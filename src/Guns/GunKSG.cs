@@ -3,4 +3,8 @@
 /// </summary>
 public class GunKSG : BaseGun
 {
+    public override Constants.ZCWeapon GetWeaponName()
+    {
+        return Constants.ZCWeapon.KSG;
+    }
 }

@@ -3,4 +3,8 @@
 /// </summary>
 public class GunM4A1 : BaseGun
 {
+    public override Constants.ZCWeapon GetWeaponName()
+    {
+        return Constants.ZCWeapon.M4A1;
+    }
 }

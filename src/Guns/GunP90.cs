@@ -3,4 +3,8 @@
 /// </summary>
 public class GunP90 : BaseGun
 {
+    public override Constants.ZCWeapon GetWeaponName()
+    {
+        return Constants.ZCWeapon.P90;
+    }
 }

@@ -3,4 +3,8 @@
 /// </summary>
 public class GunP90VIP : BaseGun
 {
+    public override Constants.ZCWeapon GetWeaponName()
+    {
+        return Constants.ZCWeapon.P90VIP;
+    }
 }

@@ -1,12 +1,16 @@
-using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
-/// Turns touch drags on the battle screen into aiming.
+/// Turns touch drags on the battle screen into aiming: the drag turns the aim target (the player's view).
 /// </summary>
-public class FPSAimInput : MonoBehaviour
+public class FPSAimInput : MonoBehaviour, IDragHandler
 {
     public static FPSAimInput Ins;
+
+    public Transform aimTarget;
+    public float sensitivity = 0.1f;
+    private bool inputEnabled = true;
 
     void Awake()
     {
@@ -15,6 +19,14 @@ public class FPSAimInput : MonoBehaviour
 
     public void Enable(bool enable)
     {
-        throw new NotImplementedException();
+        inputEnabled = enable;
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        if (inputEnabled)
+        {
+            aimTarget.Rotate(new Vector3(-eventData.delta.y, eventData.delta.x, 0) * sensitivity);
+        }
     }
 }

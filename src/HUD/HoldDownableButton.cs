@@ -3,22 +3,36 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// A button that acts while held down and when released.
+/// A button that acts when pressed down and again when released, so a held finger keeps firing.
 /// </summary>
-public class HoldDownableButton : MonoBehaviour, IPointerUpHandler
+public class HoldDownableButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
+    private Action holdDownActions;
+    private Action releaseActions;
+
     public void AddHoldDownAction(Action action)
     {
-        throw new NotImplementedException();
+        holdDownActions += action;
     }
 
     public void AddReleaseAction(Action action)
     {
-        throw new NotImplementedException();
+        releaseActions += action;
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (holdDownActions != null)
+        {
+            holdDownActions();
+        }
     }
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        throw new NotImplementedException();
+        if (releaseActions != null)
+        {
+            releaseActions();
+        }
     }
 }

@@ -1,13 +1,29 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A radial fill on a button that counts down a cool-down.
+/// A radial fill on a button that counts a cool-down down: full at the maximum, empty when cool.
 /// </summary>
 public class RadialFill : MonoBehaviour
 {
+    private Image fill;
+    private float remain;
+    private float max = 1;
+
+    void Awake()
+    {
+        fill = GetComponent<Image>();
+    }
+
     public void CountDown(float sec, float maxSec)
     {
-        throw new NotImplementedException();
+        remain = sec;
+        max = maxSec;
+    }
+
+    void Update()
+    {
+        remain = Mathf.Max(remain - Time.deltaTime, 0);
+        fill.fillAmount = max > 0 ? remain / max : 0;
     }
 }

@@ -1,13 +1,15 @@
-using System;
-using UnityEngine;
-
 /// <summary>
 /// A message with an OK button.
 /// </summary>
-public class DialogOK : MonoBehaviour
+public class DialogOK : Dialog
 {
+    void Awake()
+    {
+        OnClick("btnOK", Close);
+    }
+
     public void SetText(string format, params string[] args)
     {
-        throw new NotImplementedException();
+        Show("Text", new LanString(format, args).ToString());
     }
 }

@@ -1,18 +1,30 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// A dialog with a question and Yes / No buttons.
 /// </summary>
-public class DialogYesNo : MonoBehaviour
+public class DialogYesNo : Dialog
 {
+    private Action onYes;
+
+    void Awake()
+    {
+        OnClick("btnYes", () =>
+        {
+            if (onYes != null)
+                onYes();
+            Close();
+        });
+        OnClick("btnNo", Close);
+    }
+
     public void SetText(LanString text)
     {
-        throw new NotImplementedException();
+        Show("Text", text.ToString());
     }
 
     public void SetYesAction(Action onYes)
     {
-        throw new NotImplementedException();
+        this.onYes = onYes;
     }
 }

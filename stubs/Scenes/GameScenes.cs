@@ -13,5 +13,8 @@ public static class GameScenes
             return;
         registered = true;
         Assets.AddScene("Menu", MenuScene.Build);
+        MenuPrefabs.Register();
+        Assets.AddScene("City", LevelScene.Build);
+        WeaponPrefabs.Register();
     }
 }

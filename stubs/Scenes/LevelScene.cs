@@ -1,0 +1,87 @@
+// Stand-in for the Unity editor's level scene: the player with its camera and grenade thrower, a wall in front of
+// it, and the battle HUD with every field and named child IngameHUD uses.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class LevelScene
+{
+    public static void Build()
+    {
+        Transform container = Node.Add<Player>(null, "PlayerContainer").transform;
+        Node.Add(container, "Player");
+        GameObject cam = Node.Add(container, "Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<AlphaGlowScreenFx>();
+        cam.AddComponent<CameraShake>();
+        GameObject thrower = Node.Add(container, "GrenadeThrower");
+        thrower.AddComponent<GrenadeLauncher>();
+        thrower.AddComponent<GrenadeThrower>();
+        thrower.SetActive(false);
+
+        GameObject wall = Node.Add(null, "Wall");
+        wall.layer = LayerMask.NameToLayer("wall");
+        wall.transform.position = new Vector3(0, 0, 30);
+        wall.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+
+        BuildHUD(container);
+    }
+
+    static void BuildHUD(Transform aimTarget)
+    {
+        GameObject go = Node.Add(null, "IngameHUD");
+        go.AddComponent<RectTransform>().sizeDelta = new Vector2(1280, 720);
+        IngameHUD hud = go.AddComponent<IngameHUD>();
+        Transform t = go.transform;
+        Transform fx = Node.Add(t, "Fx").transform;
+        Node.Add<Image>(fx, "Flare");
+        Node.Add<Image>(fx, "Blood");
+        Transform crossHair = Node.Add(t, "CrossHair").transform;
+        foreach (string arm in new[] { "Left", "Right", "Top", "Bottom" })
+            Node.Add<Image>(crossHair, arm);
+        Node.Button(t, "btnBack");
+        Node.Add<FPSAimInput>(t, "AimInput").aimTarget = aimTarget;
+
+        hud.rightCornerBlock = Node.Button(t, "rightCornerBlock");
+        hud.txtMissionInfo = Node.Add(t, "txtMissionInfo").transform;
+        Label(hud.txtMissionInfo, "CText");
+        hud.txtMissionInfo.gameObject.SetActive(false);
+        hud.bloodyCamera = Node.Add(t, "bloodyCamera").transform;
+        hud.bloodyCamera.gameObject.SetActive(false);
+        hud.btnFire = Node.Add<HoldDownableButton>(t, "btnFire");
+        hud.btnReload = Node.Add<HoldDownableButton>(t, "btnReload");
+        hud.btnChangeWeapon = Node.Add<HoldDownableButton>(t, "btnChangeWeapon");
+        hud.btnAim = Node.Button(t, "btnAim");
+        hud.btnGrenade = Node.Button(t, "btnGrenade");
+        hud.txtGrenade = Label(hud.btnGrenade.transform, "txtGrenade");
+        hud.btnGrenadeLaunch = Node.Button(t, "btnGrenadeLaunch");
+        hud.btnGrenadeLaunch.gameObject.AddComponent<Image>();
+        hud.btnGrenadeLaunch.gameObject.AddComponent<RadialFill>();
+        hud.btnMedkit = Node.Button(t, "btnMedkit");
+        hud.txtMedkit = Label(hud.btnMedkit.transform, "txtMedkit");
+        hud.btnBuyAmmo = Node.Button(t, "btnBuyAmmo");
+        hud.btnPause = Node.Button(t, "btnPause");
+        hud.lockHUD = Node.Add(t, "lockHUD");
+        hud.lockHUD.SetActive(false);
+        hud.HPAndArmor = Node.Add(t, "HPAndArmor").transform;
+        hud.hpSlider = Node.Add<Slider>(hud.HPAndArmor, "hpSlider");
+        hud.armorSlider = Node.Add<Slider>(hud.HPAndArmor, "armorSlider");
+        hud.txtAmmo1 = Label(t, "txtAmmo1");
+        hud.txtAmmo2 = Label(t, "txtAmmo2");
+        hud.outOfAmmo = Label(t, "outOfAmmo", "Out of ammo");
+        hud.outOfAmmo.gameObject.SetActive(false);
+        hud.topGunIcon = Node.Add(t, "topGunIcon").transform;
+        hud.imgGunIcon = Node.Add<Image>(hud.topGunIcon, "imgGunIcon");
+        hud.imgInf = Node.Add<Image>(t, "imgInf");
+        hud.trainingLife = Node.Add(t, "trainingLife").transform;
+        Transform lives = Node.Add(hud.trainingLife, "List").transform;
+        for (int i = 0; i < 3; i++)
+            Node.Add<Toggle>(lives, "Life");
+        hud.trainingLife.gameObject.SetActive(false);
+    }
+
+    static CText Label(Transform parent, string name, string text = "")
+    {
+        return Node.Text(parent, name, text).gameObject.AddComponent<CText>();
+    }
+}
