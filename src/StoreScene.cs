@@ -406,7 +406,6 @@ public class StoreScene : MonoBehaviour
     {
         var boostItemInfo = data as BoostItemInfo;
 
-        PlayerSave.Ins.SubGold(boostItemInfo.goldPrice);
         if (boostItemInfo.name == BoostItem.Damage)
         {
             PlayerSave.Ins.GetPlayerItem(ItemID.BoostDamage).amount += boostItemInfo.amount;
@@ -456,6 +455,7 @@ public class StoreScene : MonoBehaviour
             PlayerSave.Ins.SetX2Exp(true);
         }
 
+        PlayerSave.Ins.SubGold(boostItemInfo.goldPrice);
         PlayerSave.Ins.Save();
         OnBuyBoostSuccess();
     }

@@ -28,8 +28,9 @@ public class WeaponShopScene : MonoBehaviour
         listGunInShop = new List<GunInShop>();
         directionalLight = Utils.FindDeepChild(transform,"Directional light").GetComponent<Light>();
         UpdateViewForBottomGun();
+        selectedGunIdx = Configurator.Ins.GetListGunConfig().FindIndex(gun => gun.weaponName == selectedWeapon);
         // The list is filled by UpdateViewForBottomGun just above, so this call must come after
-        // it; selectedGunIdx starts at 0 and selects the first card.
+        // it.
         listGunInShop[selectedGunIdx].SetSelected(true);
         
         listSlider = new List<Slider>();
@@ -138,6 +139,7 @@ public class WeaponShopScene : MonoBehaviour
        
         var gunCfg = Configurator.Ins.GetWeaponConfig(selectedWeapon);
         var gunSave = PlayerSave.Ins.GetPlayerWeapon(selectedWeapon );
+        if (!PlayerSave.Ins.AffordableDollar(gunCfg.bulletPrice)) return;
         PlayerSave.Ins.SubDollar(gunCfg.bulletPrice);
         gunSave.currentBullet += gunCfg.bulletPack;
         PlayerSave.Ins.Save();
@@ -273,6 +275,8 @@ public class WeaponShopScene : MonoBehaviour
                     // After equipping, the bottom cards are rebuilt so the equipped marks update.
                     dialog.SetOkAction((a1,a2,a3,a4)=>{
                         UpdateViewForBottomGun();
+                        listGunInShop[selectedGunIdx].SetSelected(true);
+                        OnClickGun(selectedWeapon);
                     });
                 });
             }
@@ -319,6 +323,7 @@ public class WeaponShopScene : MonoBehaviour
 
     void OnClickUpgrade(long upgradeDollar){
         var gunSave = PlayerSave.Ins.GetPlayerWeapon(selectedWeapon);
+        if (!PlayerSave.Ins.AffordableDollar((int)upgradeDollar)) return;
             PlayerSave.Ins.SubDollar(upgradeDollar);
             gunSave.currentStarIdx++;
             PlayerSave.Ins.Save();

@@ -126,7 +126,7 @@ public class DataTests : GameTest
         Controller.Ins.SchedulePlayerSave();
         Controller.Ins.SchedulePlayerSave();
         Assert.DoesNotContain("\"dollar\":" + PlayerSave.Ins.GetDollar(), System.IO.File.ReadAllText(SaveFile));
-        Host.Step();
+        Host.Run(2 * Host.FrameTime);
         Assert.Contains("\"dollar\":" + PlayerSave.Ins.GetDollar(), System.IO.File.ReadAllText(SaveFile));
 
         var controller = Controller.Ins;

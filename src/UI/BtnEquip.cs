@@ -1,48 +1,31 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The weapon shop's buy / equip / upgrade button and its states.
+/// The weapon shop's buy / equip / upgrade button: its caption tells the state, a click runs the action.
 /// </summary>
 public class BtnEquip : MonoBehaviour
 {
     public void SetAction(Action action)
     {
-        throw new NotImplementedException();
+        Button button = GetComponent<Button>();
+        button.onClick.RemoveAllListeners();
+        if (action != null)
+            button.onClick.AddListener(() => action());
     }
 
-    public void SetLock(int rankRequire)
+    void Show(string caption, bool clickable)
     {
-        throw new NotImplementedException();
+        GetComponent<CText>().SetText(caption);
+        GetComponent<Button>().interactable = clickable;
     }
 
-    public void SetBuyNow(int gold)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetBuy(int dollar)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetEquipped()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetEquip()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetMax()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetUpgrade(int dollar)
-    {
-        throw new NotImplementedException();
-    }
+    public void SetLock(int rankRequire) { Show("Rank " + rankRequire, false); }
+    public void SetBuyNow(int gold) { Show("Buy now " + gold + " gold", true); }
+    public void SetBuy(int dollar) { Show("Buy " + dollar + " $", true); }
+    public void SetEquipped() { Show("Equipped", false); }
+    public void SetEquip() { Show("Equip", true); }
+    public void SetMax() { Show("Max", false); }
+    public void SetUpgrade(int dollar) { Show("Upgrade " + dollar + " $", true); }
 }

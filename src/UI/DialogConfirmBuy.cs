@@ -1,18 +1,43 @@
 using System;
-using UnityEngine;
+using static Constants;
 
 /// <summary>
-/// Asks to confirm buying an item or a boost.
+/// Asks to confirm buying an item or a boost with gold; Yes passes it on to the store when the gold is there.
 /// </summary>
-public class DialogConfirmBuy : MonoBehaviour
+public class DialogConfirmBuy : Dialog
 {
-    public void SetInfo(ItemInfo item)
+    private Action onYes;
+
+    void Awake()
     {
-        throw new NotImplementedException();
+        OnClick("btnYes", () =>
+        {
+            onYes();
+            Close();
+        });
+        OnClick("btnNo", Close);
     }
 
-    public void SetInfo(Constants.BoostItem boost)
+    void Ask(string name, int amount, int gold, ZCEvent evt, object info)
     {
-        throw new NotImplementedException();
+        Show("Text", $"Buy {name} x{amount} for {gold} gold?");
+        onYes = () =>
+        {
+            if (PlayerSave.Ins.AffordableGold(gold))
+                EventManager.fire(evt.ToString(), info);
+            else
+                GameUtils.Ins.ShowDialogInsufficientMoney(false);
+        };
+    }
+
+    public void SetInfo(ItemInfo item)
+    {
+        Ask(item.itemName, item.amount, item.priceGold, ZCEvent.UI_Click_Yes_BuyItem, item);
+    }
+
+    public void SetInfo(BoostItem boost)
+    {
+        BoostItemInfo info = Configurator.Ins.GetListBoostItemInfo().Find(b => b.name == boost);
+        Ask(Utils.InsertSpaceBeettweenUpperOrNumber(boost.ToString()), info.amount, info.goldPrice, ZCEvent.UI_Click_Yes_BuyBoost, info);
     }
 }

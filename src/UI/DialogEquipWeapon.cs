@@ -1,18 +1,55 @@
 using System;
-using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using static Constants;
 
 /// <summary>
-/// Asks where to equip a weapon.
+/// Equips a weapon in one of the two hands: each button shows the gun there (or Empty) and puts the weapon in its place.
 /// </summary>
-public class DialogEquipWeapon : MonoBehaviour
+public class DialogEquipWeapon : Dialog
 {
-    public void SetAboutToEquipGunName(Constants.ZCWeapon weapon)
+    private ZCWeapon weapon;
+    private Action<object, object, object, object> onOk;
+
+    void Awake()
     {
-        throw new NotImplementedException();
+        OnClick("btnClose", Close);
+        for (int i = 0; i < 2; i++)
+        {
+            int slot = i;
+            OnClick("btnGun" + (slot + 1), () => Equip(slot));
+        }
+    }
+
+    List<GunSave> Equipped()
+    {
+        return PlayerSave.Ins.GetListGuns().FindAll(gun => gun.equipped);
+    }
+
+    public void SetAboutToEquipGunName(ZCWeapon weapon)
+    {
+        this.weapon = weapon;
+        Show("Text", "Equip " + Mapping.GetGunName(weapon) + " in place of:");
+        List<GunSave> equipped = Equipped();
+        for (int i = 0; i < 2; i++)
+            Utils.FindDeepChild(transform, "btnGun" + (i + 1)).GetComponent<Text>().text = i < equipped.Count ? Mapping.GetGunName(equipped[i].weapon) : "Empty";
     }
 
     public void SetOkAction(Action<object, object, object, object> onOk)
     {
-        throw new NotImplementedException();
+        this.onOk = onOk;
+    }
+
+    void Equip(int slot)
+    {
+        List<GunSave> equipped = Equipped();
+        GunSave replaced = slot < equipped.Count ? equipped[slot] : null;
+        if (replaced != null)
+            replaced.equipped = false;
+        PlayerSave.Ins.GetPlayerWeapon(weapon).equipped = true;
+        PlayerSave.Ins.Save();
+        if (onOk != null)
+            onOk(weapon, replaced == null ? ZCWeapon.None : replaced.weapon, slot, equipped.Count);
+        Close();
     }
 }

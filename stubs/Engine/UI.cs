@@ -80,6 +80,19 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool on;
+        ToggleGroup toggleGroup;
+
+        /// <summary>In a group, a toggle turned on turns the group's others off first.</summary>
+        public ToggleGroup group
+        {
+            get { return toggleGroup; }
+            set
+            {
+                toggleGroup?.toggles.Remove(this);
+                toggleGroup = value;
+                toggleGroup?.toggles.Add(this);
+            }
+        }
 
         public bool isOn
         {
@@ -89,9 +102,18 @@ namespace UnityEngine.UI
                 if (on == value)
                     return;
                 on = value;
+                if (value && toggleGroup != null)
+                    foreach (Toggle other in toggleGroup.toggles.ToArray())
+                        if (other != this)
+                            other.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable

@@ -14,6 +14,7 @@ public static class GameScenes
         registered = true;
         Assets.AddScene("Menu", MenuScene.Build);
         MenuPrefabs.Register();
+        ShopPrefabs.Register();
         Assets.AddScene("City", LevelScene.Build);
         WeaponPrefabs.Register();
     }

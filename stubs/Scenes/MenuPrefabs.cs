@@ -34,7 +34,7 @@ public static class MenuPrefabs
     }
 
     // A dialog: its Text (a CText), then its buttons (btn...) and other texts by name.
-    static void Dialog<T>(string text, params string[] children) where T : Component
+    public static void Dialog<T>(string text, params string[] children) where T : Component
     {
         Assets.AddPrefab("Dialogs/" + typeof(T).Name, () =>
         {

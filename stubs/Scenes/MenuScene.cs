@@ -1,5 +1,5 @@
 // Stand-in for the Unity editor's Menu scene: the Controller, the top menu, the world map, the massacre replays,
-// the loading screen, the debug overlay, and the shop, store and base screens (filled by their own builders).
+// the loading screen, the debug overlay, and the shop, store and base screens (built in ShopScreens).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,12 +26,7 @@ public static class MenuScene
 
         BuildWorldMap();
 
-        foreach (string name in new[] { "WeaponShop", "Store", "MainBase" })
-        {
-            GameObject screen = Node.Add(null, name);
-            Node.Text(screen.transform, "Title", Utils.InsertSpaceBeettweenUpperOrNumber(name));
-            screen.SetActive(false);
-        }
+        ShopScreens.Build();
 
         var massacre = Node.Add<ZombieMassacreScene>(null, "Massacre");
         Node.Text(massacre.transform, "Title", "Zombie massacre: replay a finished mission");
