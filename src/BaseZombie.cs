@@ -537,6 +537,7 @@ public abstract class BaseZombie : MonoBehaviour {
 						OnWallCollapsed (res);
 					}
 				} else {
+					EventManager.fire (Constants.ZCEvent.ZombieReachedDestination.ToString (), zombieTargetName);
 					GameObject.Destroy (gameObject);
 				}
 				
@@ -590,6 +591,7 @@ public abstract class BaseZombie : MonoBehaviour {
 	/// checks can't fire on a stale path.
 	/// </summary>
 	protected void SetAgentDestination (Vector3 des) {
+		isSetDestination = false;
 		Invoker.invoke (() => {
 			agent.destination = des;
 			isSetDestination = true;

@@ -175,6 +175,7 @@ public class Bat : BaseZombie {
 				PlayerGetHitInfo info = new PlayerGetHitInfo();
 				info.zombie = this.GetZombieType();
 				info.dmg = dmg;
+				info.targetName = zombieTargetName;
 				EventManager.fire(Constants.ZCEvent.PlayerGetHit.ToString(), info);
 				endOfPath = true;
 				return navPoint2.transform.position;

@@ -44,7 +44,7 @@ public class Boomer : BaseZombie {
 	public override void SetTargetAndMove(Transform destination, Transform player) {
 		targetDestination = destination;
 		targetPlayer = player;
-		agent.destination = targetDestination.position;
+		SetAgentDestination(targetDestination.position);
 		animator.SetTrigger("Move");
 	}
 
@@ -131,6 +131,7 @@ public class Boomer : BaseZombie {
 		PlayerGetHitInfo info = new PlayerGetHitInfo();
 		info.zombie = Constants.ZCZombie.Boomer;
 		info.dmg = dmg;
+		info.targetName = zombieTargetName;
 		return info;
 	}
 

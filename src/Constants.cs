@@ -142,6 +142,11 @@ public static class Constants
         Bat,
         Boomer,
         Nemesis,
+        Walker,
+        Skinner,
+        Swat,
+        Creeper,
+        Witcher,
     }
 
     public enum HitLimp

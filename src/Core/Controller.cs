@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -25,6 +24,8 @@ public partial class Controller : MonoBehaviour
         Configurator.Load();
         PlayerSave.Load();
         InitMenus();
+        InitMissions();
+        InitBaseDefense();
     }
 
     /// <summary>
@@ -40,15 +41,5 @@ public partial class Controller : MonoBehaviour
             saveScheduled = false;
             PlayerSave.Ins.Save();
         });
-    }
-
-    public void SetChooseMap(MapDataParser.Map map)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetChooseMapLevel(int level)
-    {
-        throw new NotImplementedException();
     }
 }

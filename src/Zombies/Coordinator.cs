@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,8 +6,18 @@ using UnityEngine;
 /// </summary>
 public class Coordinator : MonoBehaviour
 {
+    /// <summary>
+    /// Each wall position carried along the coordinator's forward onto the line across the yard
+    /// through the coordinator.
+    /// </summary>
     public List<Vector3> GetInterPoints(Transform wallPositions)
     {
-        throw new NotImplementedException();
+        List<Vector3> points = new List<Vector3>();
+        Vector3 forward = transform.forward;
+        foreach (Transform t in wallPositions)
+        {
+            points.Add(t.position + forward * Vector3.Dot(transform.position - t.position, forward));
+        }
+        return points;
     }
 }

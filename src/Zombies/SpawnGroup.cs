@@ -1,9 +1,8 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A group of spawn points on a MarkPoint object.
+/// A group of spawn points on a MarkPoint object: its children are the points.
 /// </summary>
 public class SpawnGroup : MonoBehaviour
 {
@@ -11,6 +10,11 @@ public class SpawnGroup : MonoBehaviour
 
     public List<Vector3> GetSpawnPoints()
     {
-        throw new NotImplementedException();
+        List<Vector3> points = new List<Vector3>();
+        foreach (Transform t in transform)
+        {
+            points.Add(t.position);
+        }
+        return points;
     }
 }

@@ -15,7 +15,10 @@ public static class GameScenes
         Assets.AddScene("Menu", MenuScene.Build);
         MenuPrefabs.Register();
         ShopPrefabs.Register();
-        Assets.AddScene("City", LevelScene.Build);
+        foreach (string map in new[] { "City", "Farm", "Factory" })
+            Assets.AddScene(map, LevelScene.Build);
         WeaponPrefabs.Register();
+        ZombiePrefabs.Register();
+        Assets.AddScene("MainBaseDefense", BaseDefenseScene.Build);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity editor's level scene: the player with its camera and grenade thrower, a wall in front of
-// it, and the battle HUD with every field and named child IngameHUD uses.
+// Stand-in for the Unity editor's level scenes (one a map): the player with its camera and grenade thrower, a wall in
+// front of it, the zombies' spawn and fly points, and the battle HUD with every field and named child IngameHUD uses.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,6 +25,23 @@ public static class LevelScene
         wall.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
 
         BuildHUD(container);
+        BuildMarks();
+    }
+
+    // The zombies' marks on the ground below the camera: the spawn points ahead of the player (the WalkerSpawner's
+    // children) and the bat's fly points, flown in name order.
+    static void BuildMarks()
+    {
+        Transform spawner = Node.Add<WalkerSpawner>(null, "WalkerSpawner").transform;
+        foreach (float x in new[] { -8f, -4f, 0f, 4f, 8f })
+            Node.Add(spawner, "SpawnPoint").transform.position = new Vector3(x, -1.3f, 10);
+        Vector3[] flyPoints = { new Vector3(-3, 1, 10), new Vector3(2, 0.5f, 6), new Vector3(0, 0, 2) };
+        for (int i = 0; i < flyPoints.Length; i++)
+        {
+            GameObject mark = Node.Add(null, Constants.Tag_MarkPoint_BatFlyPoint + i);
+            mark.tag = Constants.Tag_MarkPoint;
+            mark.transform.position = flyPoints[i];
+        }
     }
 
     static void BuildHUD(Transform aimTarget)
