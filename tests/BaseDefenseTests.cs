@@ -1,20 +1,60 @@
 using System;
+using System.IO;
 using System.Linq;
 using PassingData;
 using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using static Constants;
 
 /// <summary>Base defence: the spawn timeline's zombies at the gate, the wall's collapse and the way to the failed point.</summary>
-public class BaseDefenseTests : GameTest
+public class BaseDefenseTests : GameTest, IDisposable
 {
-    // The scene as the Controller loads it, the player armed with the new player's M4A1.
+    static readonly Vector3 failedPoint = new Vector3(0, -1.3f, -5);
+
+    readonly TextWriter stdout = Console.Out;
+    readonly StringWriter log = new StringWriter();
+    // How near the failed point the nearest zombie is when one reaches the main outpost.
+    float reachedAt = float.MaxValue;
+
+    public BaseDefenseTests()
+    {
+        Console.SetOut(log);
+        EventManager.registerIfNotRegister(ZCEvent.ZombieReachedDestination.ToString(), OnReached);
+    }
+
+    void IDisposable.Dispose()
+    {
+        Console.SetOut(stdout);
+        EventManager.removeListener(ZCEvent.ZombieReachedDestination.ToString(), OnReached);
+        Dispose();
+    }
+
+    void OnReached(object target)
+    {
+        if ((string)target == ZombieTargetName_MainOutPost)
+            reachedAt = Math.Min(reachedAt, Zombies().Min(z => Vector3.Distance(z.transform.position, failedPoint)));
+    }
+
+    bool GameOver() { return log.ToString().Contains("Game Over"); }
+
+    // The scene as the Controller loads it, which arms the player.
     static void StartDefense()
     {
         new GameObject("Controller").AddComponent<Controller>();
         Host.LoadSceneNow("MainBaseDefense");
-        Controller.Ins.GetPlayer().CreateWeapon(ZCWeapon.M4A1, ZCWeapon.None);
         Host.Step();
+    }
+
+    static BaseZombie[] Zombies() { return UnityEngine.Object.FindObjectsOfType<BaseZombie>(); }
+
+    static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 30 && !done(); i++)
+            Host.Step();
+        Assert.True(done());
     }
 
     static void Hit(float dmg, string targetName)
@@ -22,9 +62,28 @@ public class BaseDefenseTests : GameTest
         EventManager.fire(ZCEvent.PlayerGetHit.ToString(), new PlayerGetHitInfo { dmg = dmg, targetName = targetName });
     }
 
-    static bool Collapsed()
+    static Res_IsWallCollapsed Wall()
     {
-        return EventManager.Request<Res_IsWallCollapsed>(ZCEvent.Request_IsWallCollapsed.ToString(), null).collapsed;
+        return EventManager.Request<Res_IsWallCollapsed>(ZCEvent.Request_IsWallCollapsed.ToString(), null);
+    }
+
+    [Fact]
+    public void TheBaseDefenceButtonPlaysTheTimelineUntilTheZombiesBreakThrough()
+    {
+        Host.LoadSceneNow("Menu");
+        Host.Run(0.2f);
+        Host.FindPath("WorldMap/btnMainBaseDefense").GetComponent<Button>().onClick.Invoke();
+        Host.Run(1.2f);
+        Assert.Equal("MainBaseDefense", SceneManager.GetActiveScene().name);
+        Assert.Equal(ZCWeapon.M4A1, Controller.Ins.GetPlayer().GetUsingWeapon().GetWeaponName());
+        Assert.Equal(6, Zombies().Length);
+        RunUntil(() => Wall().collapsed, 30);
+        Assert.False(GameOver());
+        Host.Run(1.1f);
+        Assert.Equal(-5, Host.FindPath("MainBaseHandler/Map/MainBaseSlotInfo/Wall/Wall1(Clone)").transform.localPosition.y, 3);
+        RunUntil(GameOver, 30);
+        Assert.True(reachedAt <= 1.6f);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -36,16 +95,42 @@ public class BaseDefenseTests : GameTest
         EventManager.registerIfNotRegister(ZCEvent.WallCollapsed.ToString(), count);
         Hit(499, ZombieTargetName_MainGate);
         Hit(300, string.Empty);
-        Assert.False(Collapsed());
+        Assert.False(Wall().collapsed);
         Hit(1, ZombieTargetName_MainGate);
         Hit(500, ZombieTargetName_MainGate);
         EventManager.removeListener(ZCEvent.WallCollapsed.ToString(), count);
         Assert.Equal(1, collapses);
-        Res_IsWallCollapsed res = EventManager.Request<Res_IsWallCollapsed>(ZCEvent.Request_IsWallCollapsed.ToString(), null);
-        Assert.True(res.collapsed);
-        Assert.Equal(new Vector3(0, 0, -5), res.failedPoint);
-        Assert.Equal(new[] { new Vector3(0, 0, 8), new Vector3(-6, 0, 8), new Vector3(6, 0, 8) }, res.nextPositions);
-        Host.Run(1.1f);
-        Assert.Equal(-5, Host.FindPath("MainBaseHandler/Map/MainBaseSlotInfo/Wall/Wall1(Clone)").transform.localPosition.y, 3);
+        Assert.Equal(failedPoint, Wall().failedPoint);
+        Assert.Equal(new[] { new Vector3(0, -1.3f, 8), new Vector3(-6, -1.3f, 8), new Vector3(6, -1.3f, 8) }, Wall().nextPositions);
+    }
+
+    [Fact]
+    public void ZombiesSpawnAtTheirGroupsPointsAndAttackAtTheNearestWallPosition()
+    {
+        StartDefense();
+        RunUntil(() => Zombies().Length > 0, 2);
+        foreach (int id in new[] { 1, 2 })
+        {
+            var points = GameObject.Find(Tag_MarkPoint_SpawnGroup + id).GetComponent<SpawnGroup>().GetSpawnPoints();
+            Assert.Equal(3, Zombies().Count(z => points.Contains(z.transform.position)));
+        }
+        Host.Run(6);
+        Transform wall = GameObject.Find("WallPositions").transform;
+        Assert.All(Zombies(), z =>
+        {
+            Assert.Equal("Attack", z.GetComponent<Animator>().currentState);
+            Assert.Equal(wall.Find(z.transform.position.x < 0 ? "Left" : "Right").position, z.GetComponent<NavMeshAgent>().destination);
+        });
+        Assert.False(Wall().collapsed);
+    }
+
+    [Fact]
+    public void ZombiesReachingTheFallenGateGoOnToTheFailedPoint()
+    {
+        StartDefense();
+        Hit(500, ZombieTargetName_MainGate);
+        RunUntil(GameOver, 20);
+        Assert.True(reachedAt <= 1.6f);
+        Assert.Empty(Host.Errors);
     }
 }

@@ -339,7 +339,7 @@ namespace UnityEngine.AI
             float distance = to.magnitude;
             if (distance <= stoppingDistance || distance < 0.01f)
                 return;
-            float step = Mathf.Min(speed * dt, distance - stoppingDistance);
+            float step = Mathf.Min(speed * dt, Mathf.Min(distance, distance - stoppingDistance + 0.001f));
             Vector3 dir = to / distance;
             transform.position = transform.position + dir * step;
             transform.rotation = Quaternion.LookRotation(dir, Vector3.up);

@@ -1,16 +1,18 @@
 // Stand-in for the Unity editor's base defence scene: the level's player and HUD, the base's map with its slots, the
-// gate's wall positions, the yard's coordinator, the failed point, and two spawn groups out in front with their coordinators.
+// gate's wall positions, the yard's coordinator, the failed point behind the player, and two spawn groups out in front
+// with their coordinators, on ground below the camera as in the level.
 using UnityEngine;
 
 public static class BaseDefenseScene
 {
     public static void Build()
     {
-        LevelScene.Build();
+        LevelScene.BuildHUD(LevelScene.BuildPlayer());
 
         MainBaseHandler handler = Node.Add<MainBaseHandler>(null, "MainBaseHandler");
         Transform t = handler.transform;
         Node.Add<SpawnTimeLineReader>(t, "SpawnTimeLineReader");
+        t.position = new Vector3(0, -1.3f, 0);
         handler.map = Node.Add(t, "Map").transform;
         Transform slots = Node.Add(Node.Add(handler.map, "Base").transform, "MainBaseSlotInfo").transform;
         Slot(slots, "Wall", new Vector3(0, 0, 15));
@@ -24,8 +26,8 @@ public static class BaseDefenseScene
         handler.yardCoord = Point(t, "YardCoord", new Vector3(0, 0, 8)).gameObject.AddComponent<Coordinator>();
         handler.yardCoord.transform.rotation = Quaternion.Euler(0, 180, 0);
 
-        Group(1, new Vector3(-7, 0, 27), Point(t, "Coord1", new Vector3(-6, 0, 22)));
-        Group(2, new Vector3(7, 0, 27), Point(t, "Coord2", new Vector3(6, 0, 22)));
+        Group(1, new Vector3(-7, -1.3f, 27), Point(t, "Coord1", new Vector3(-6, 0, 22)));
+        Group(2, new Vector3(7, -1.3f, 27), Point(t, "Coord2", new Vector3(6, 0, 22)));
     }
 
     // A slot of the base: where its upgrade stands, with the camera's place and look point to show it.

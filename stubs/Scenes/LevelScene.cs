@@ -7,6 +7,19 @@ public static class LevelScene
 {
     public static void Build()
     {
+        Transform container = BuildPlayer();
+
+        GameObject wall = Node.Add(null, "Wall");
+        wall.layer = LayerMask.NameToLayer("wall");
+        wall.transform.position = new Vector3(0, 0, 30);
+        wall.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+
+        BuildHUD(container);
+        BuildMarks();
+    }
+
+    public static Transform BuildPlayer()
+    {
         Transform container = Node.Add<Player>(null, "PlayerContainer").transform;
         Node.Add(container, "Player");
         GameObject cam = Node.Add(container, "Main Camera");
@@ -18,14 +31,7 @@ public static class LevelScene
         thrower.AddComponent<GrenadeLauncher>();
         thrower.AddComponent<GrenadeThrower>();
         thrower.SetActive(false);
-
-        GameObject wall = Node.Add(null, "Wall");
-        wall.layer = LayerMask.NameToLayer("wall");
-        wall.transform.position = new Vector3(0, 0, 30);
-        wall.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
-
-        BuildHUD(container);
-        BuildMarks();
+        return container;
     }
 
     // The zombies' marks on the ground below the camera: the spawn points ahead of the player (the WalkerSpawner's
@@ -44,7 +50,7 @@ public static class LevelScene
         }
     }
 
-    static void BuildHUD(Transform aimTarget)
+    public static void BuildHUD(Transform aimTarget)
     {
         GameObject go = Node.Add(null, "IngameHUD");
         go.AddComponent<RectTransform>().sizeDelta = new Vector2(1280, 720);
