@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using static Constants;
 
@@ -24,10 +23,6 @@ public partial class Controller
     static void OnBaseDefenseLoaded(Scene scene, LoadSceneMode mode)
     {
         if (Ins != null && scene.name == baseDefenseScene)
-        {
-            List<GunSave> guns = PlayerSave.Ins.GetListGuns().FindAll(gun => gun.equipped);
-            Ins.GetPlayer().CreateWeapon(guns[0].weapon, guns.Count > 1 ? guns[1].weapon : ZCWeapon.None);
-            ResourceLoader.Ins.LoadMiscResources();
-        }
+            ArmPlayer();
     }
 }

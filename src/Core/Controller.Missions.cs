@@ -58,12 +58,16 @@ public partial class Controller
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (Ins != null && Ins.chosenMap != null && scene.name == Ins.chosenMap.mapName)
-        {
-            List<GunSave> guns = PlayerSave.Ins.GetListGuns().FindAll(gun => gun.equipped);
-            Ins.GetPlayer().CreateWeapon(guns[0].weapon, guns.Count > 1 ? guns[1].weapon : ZCWeapon.None);
-            ResourceLoader.Ins.LoadMiscResources();
-        }
+            ArmPlayer();
         EventManager.fire(ZCEvent.OnSceneLoaded.ToString(), scene);
+    }
+
+    // Right after a battle scene loads, before the HUD's Start: the player takes the two equipped guns.
+    static void ArmPlayer()
+    {
+        List<GunSave> guns = PlayerSave.Ins.GetListGuns().FindAll(gun => gun.equipped);
+        Ins.GetPlayer().CreateWeapon(guns[0].weapon, guns.Count > 1 ? guns[1].weapon : ZCWeapon.None);
+        ResourceLoader.Ins.LoadMiscResources();
     }
 
     /// <summary>
