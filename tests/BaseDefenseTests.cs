@@ -83,7 +83,6 @@ public class BaseDefenseTests : GameTest, IDisposable
         Assert.Equal(-5, Host.FindPath("MainBaseHandler/Map/MainBaseSlotInfo/Wall/Wall1(Clone)").transform.localPosition.y, 3);
         RunUntil(GameOver, 30);
         Assert.True(reachedAt <= 1.6f);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -131,6 +130,5 @@ public class BaseDefenseTests : GameTest, IDisposable
         Hit(500, ZombieTargetName_MainGate);
         RunUntil(GameOver, 20);
         Assert.True(reachedAt <= 1.6f);
-        Assert.Empty(Host.Errors);
     }
 }

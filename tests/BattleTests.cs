@@ -99,7 +99,6 @@ public class BattleTests : GameTest
         Input.Release(KeyCode.F);
         Host.Step();
         Assert.True(ClipSize(W.AK47) - Remain(W.AK47) > shots);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -237,7 +236,6 @@ public class BattleTests : GameTest
         RunGame(0.8f);
         Assert.True(boomer.IsDead());
         Assert.NotNull(Find("IngameHUD/HeadShot(Clone)"));
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]

@@ -19,8 +19,11 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        // A script's exception, which Unity logs and goes on from, fails the test.
+        var errors = string.Join("\n", Host.Errors);
         Host.Reset();
         if (Directory.Exists(dataPath))
             Directory.Delete(dataPath, true);
+        Assert.True(errors.Length == 0, errors);
     }
 }

@@ -28,7 +28,6 @@ public class MenuTests : GameTest
         Host.Reset();
         Host.LoadSceneNow("Menu");
         Host.Run(0.2f);
-        Assert.Empty(Host.Errors);
     }
 
     static GameObject At(string path) { return Host.FindPath(path); }
@@ -40,7 +39,6 @@ public class MenuTests : GameTest
         Assert.True(Shown(path), path + " is not shown");
         At(path).GetComponent<Button>().onClick.Invoke();
         Host.Run(0.1f);
-        Assert.Empty(Host.Errors);
     }
 
     static List<string> Record(params ZCEvent[] events)

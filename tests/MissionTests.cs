@@ -110,7 +110,6 @@ public class MissionTests : GameTest
         Assert.Equal(gold + reward.gold, PlayerSave.Ins.GetGold());
         Assert.Equal(exp + reward.exp, PlayerSave.Ins.exp);
         Assert.Equal(new List<int> { 0 }, PlayerSave.Ins.GetListFinishedMissionIdx());
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -184,7 +183,6 @@ public class MissionTests : GameTest
         Assert.Equal(5, deaths.Count);
         Host.Step();
         Assert.Equal("Mission Success", Text("IngameHUD/txtMissionInfo/CText"));
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -214,7 +212,6 @@ public class MissionTests : GameTest
         Assert.Equal(2, deaths.Count);
         Host.Step();
         Assert.Equal("Mission Success", Text("IngameHUD/txtMissionInfo/CText"));
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -265,6 +262,5 @@ public class MissionTests : GameTest
         Assert.Equal(new List<int> { 0 }, PlayerSave.Ins.GetListFinishedMissionIdx());
         Assert.Equal(1, PlayerSave.Ins.GetOrCreateMissionRedoData(1).doTime);
         Assert.Equal(dollar + 2 * Mathf.Max(reward.dollar / 5, 1), PlayerSave.Ins.GetDollar());
-        Assert.Empty(Host.Errors);
     }
 }

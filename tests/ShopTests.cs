@@ -48,7 +48,6 @@ public class ShopTests : GameTest
             go.GetComponent<Button>().onClick.Invoke();
         }
         Host.Run(0.1f);
-        Assert.Empty(Host.Errors);
     }
 
     static int Quest(string id) { return MissionHandler.Ins.GetPlayerQuest().Find(q => q.id == id).progress; }
