@@ -139,6 +139,9 @@ public class MissionTests : GameTest
         EventManager.fire(ZCEvent.OnChooseLevel.ToString(), 1);
         Host.Step();
         Controller.Ins.GetPlayer().SetCurHP(100000);
+        // The level's marks stand in a row ahead; set apart, the zombies end up side by side instead.
+        foreach (Transform mark in GameObject.Find("WalkerSpawner").transform)
+            mark.position = new Vector3(mark.position.z * 2 - 26, mark.position.y, 10);
         Click("Loading/TapToStart");
         return (hits, deaths);
     }

@@ -34,13 +34,14 @@ public static class LevelScene
         return container;
     }
 
-    // The zombies' marks on the ground below the camera: the spawn points ahead of the player (the WalkerSpawner's
-    // children) and the bat's fly points, flown in name order.
+    // The zombies' marks on the ground below the camera: the spawn points in a row straight ahead of the player, in
+    // the line of fire, as the start has no aiming (the WalkerSpawner's children), and the bat's fly points, flown
+    // in name order.
     static void BuildMarks()
     {
         Transform spawner = Node.Add<WalkerSpawner>(null, "WalkerSpawner").transform;
-        foreach (float x in new[] { -8f, -4f, 0f, 4f, 8f })
-            Node.Add(spawner, "SpawnPoint").transform.position = new Vector3(x, -1.3f, 10);
+        foreach (float z in new[] { 10f, 11.5f, 13f, 14.5f, 16f })
+            Node.Add(spawner, "SpawnPoint").transform.position = new Vector3(0, -1.3f, z);
         Vector3[] flyPoints = { new Vector3(-3, 1, 10), new Vector3(2, 0.5f, 6), new Vector3(0, 0, 2) };
         for (int i = 0; i < flyPoints.Length; i++)
         {
