@@ -519,7 +519,7 @@ public abstract class BaseZombie : MonoBehaviour {
 		#region move by instruction
 
 		// Steps through the waypoints. At the last one, gate targets attack unless the wall has
-		// fallen, which reroutes them. Every other target destroys the zombie.
+		// fallen, which reroutes them. Every other target is reported reached, then destroys the zombie.
 		if(moveByIns && !reachedAtkTarget && IsReachedDestination (agent)) {
 			if (currentDestinationIdx < (listMoveIns.Count - 1)) {
 				currentDestinationIdx += 1;

@@ -28,9 +28,8 @@ public class WeaponShopScene : MonoBehaviour
         listGunInShop = new List<GunInShop>();
         directionalLight = Utils.FindDeepChild(transform,"Directional light").GetComponent<Light>();
         UpdateViewForBottomGun();
-        selectedGunIdx = Configurator.Ins.GetListGunConfig().FindIndex(gun => gun.weaponName == selectedWeapon);
         // The list is filled by UpdateViewForBottomGun just above, so this call must come after
-        // it.
+        // it; selectedGunIdx starts at 0 and selects the first card.
         listGunInShop[selectedGunIdx].SetSelected(true);
         
         listSlider = new List<Slider>();
@@ -272,7 +271,8 @@ public class WeaponShopScene : MonoBehaviour
                 btnEquip.SetAction(()=>{
                     DialogEquipWeapon dialog = DialogMan.Ins.CreateDialogEquipWeapon();
                     dialog.SetAboutToEquipGunName(selectedWeapon);
-                    // After equipping, the bottom cards are rebuilt so the equipped marks update.
+                    // After equipping, the bottom cards are rebuilt so the equipped marks update, and the
+                    // gun's card and panel are shown again.
                     dialog.SetOkAction((a1,a2,a3,a4)=>{
                         UpdateViewForBottomGun();
                         listGunInShop[selectedGunIdx].SetSelected(true);
@@ -323,7 +323,7 @@ public class WeaponShopScene : MonoBehaviour
 
     void OnClickUpgrade(long upgradeDollar){
         var gunSave = PlayerSave.Ins.GetPlayerWeapon(selectedWeapon);
-        if (!PlayerSave.Ins.AffordableDollar((int)upgradeDollar)) return;
+        if (!PlayerSave.Ins.AffordableDollar(upgradeDollar)) return;
             PlayerSave.Ins.SubDollar(upgradeDollar);
             gunSave.currentStarIdx++;
             PlayerSave.Ins.Save();

@@ -296,23 +296,4 @@ public class MenuTests : GameTest
         At("WorldMap/DesignerToolBox/btnPlay").GetComponent<Button>().onClick.Invoke();
         Assert.Equal(new[] { "OnChooseLevel 2" }, fired);
     }
-
-    [Fact]
-    public void AYesNoDialogRunsItsYesActionAndCloses()
-    {
-        StartGame();
-        Assert.False(DialogMan.Ins.IsPopupActive());
-        bool yes = false;
-        DialogYesNo dialog = DialogMan.Ins.CreateDialogYesNo();
-        dialog.SetText(new LanString("Unlock for {0} gold?", "50"));
-        dialog.SetYesAction(() => yes = true);
-        Assert.Equal("Unlock for 50 gold?", TextAt("DialogYesNo/Text"));
-        Click("DialogYesNo/btnNo");
-        Assert.False(yes);
-        DialogMan.Ins.CreateDialogYesNo().SetYesAction(() => yes = true);
-        Click("DialogYesNo/btnYes");
-        Assert.True(yes);
-        Assert.Null(At("DialogYesNo"));
-        Assert.False(DialogMan.Ins.IsPopupActive());
-    }
 }

@@ -62,21 +62,21 @@ public class ShopTests : GameTest
         Open("btnWeaponShop");
         Assert.Equal(Configurator.Ins.GetListGunConfig().Count, At("WeaponShop/BottomGunContent").transform.childCount);
         Assert.Equal("Glock", TextAt("WeaponShop/GunName"));
-        Assert.True(Child("WeaponShop/BottomGunContent", 2).Find("Selected").gameObject.activeSelf);
-        Card(0);
+        Assert.True(Child("WeaponShop/BottomGunContent", 0).Find("Selected").gameObject.activeSelf);
+        Card(1);
         Assert.Equal("Equipped", TextAt("WeaponShop/btnEquip"));
-        Assert.False(Child("WeaponShop/BottomGunContent", 2).Find("Selected").gameObject.activeSelf);
+        Assert.False(Child("WeaponShop/BottomGunContent", 0).Find("Selected").gameObject.activeSelf);
 
-        Card(2);
+        Card(0);
         GunConfigurator glock = Configurator.Ins.GetWeaponConfig(ZCWeapon.Glock);
         Assert.Equal("Buy 500 $", TextAt("WeaponShop/btnEquip"));
         Assert.False(Shown("WeaponShop/btnUpgrade"));
-        Assert.True(Child("WeaponShop/BottomGunContent", 2).Find("Lock").gameObject.activeSelf);
+        Assert.True(Child("WeaponShop/BottomGunContent", 0).Find("Lock").gameObject.activeSelf);
         Assert.Equal(glock.baseProp.dmg / Configurator.Ins.GetListGunConfig().Max(g => g.GetMaxUpgrade().dmg), At("WeaponShop/GunTech/Damage").GetComponent<Slider>().value, 2);
         Click("WeaponShop/btnEquip");
         Assert.Equal(500, Save.GetDollar());
         Assert.Equal(0, Save.GetPlayerWeapon(ZCWeapon.Glock).currentStarIdx);
-        Assert.False(Child("WeaponShop/BottomGunContent", 2).Find("Lock").gameObject.activeSelf);
+        Assert.False(Child("WeaponShop/BottomGunContent", 0).Find("Lock").gameObject.activeSelf);
         Assert.Equal("Equip", TextAt("WeaponShop/btnEquip"));
         Assert.Equal("12/12", TextAt("WeaponShop/GunAmmo"));
 
@@ -102,7 +102,7 @@ public class ShopTests : GameTest
     public void AGunAboveTheRankIsBoughtWithGoldAndEquippedInPlaceOfAnEquippedOne()
     {
         Open("btnWeaponShop");
-        Card(1);
+        Card(2);
         Assert.Equal("Rank 5", TextAt("WeaponShop/btnEquip"));
         Assert.False(At("WeaponShop/btnEquip").GetComponent<Button>().interactable);
         Assert.Equal("Buy now 120 gold", TextAt("WeaponShop/btnUpgrade"));
@@ -116,16 +116,16 @@ public class ShopTests : GameTest
         Click("DialogEquipWeapon/btnGun2");
         Assert.Null(At("DialogEquipWeapon"));
         Assert.Equal("Equipped", TextAt("WeaponShop/btnEquip"));
-        Assert.True(Child("WeaponShop/BottomGunContent", 1).Find("Selected").gameObject.activeSelf);
-        Assert.True(Child("WeaponShop/BottomGunContent", 1).Find("Equipped").gameObject.activeSelf);
+        Assert.True(Child("WeaponShop/BottomGunContent", 2).Find("Selected").gameObject.activeSelf);
+        Assert.True(Child("WeaponShop/BottomGunContent", 2).Find("Equipped").gameObject.activeSelf);
 
-        Card(2);
+        Card(0);
         Click("WeaponShop/btnEquip");
         Click("WeaponShop/btnEquip");
         Assert.Equal(Mapping.GetGunName(ZCWeapon.M4A1VIP), TextAt("DialogEquipWeapon/btnGun2"));
         Click("DialogEquipWeapon/btnGun1");
         Assert.Equal(new[] { ZCWeapon.M4A1VIP, ZCWeapon.Glock }, Save.GetListGuns().Where(g => g.equipped).Select(g => g.weapon));
-        Assert.False(Child("WeaponShop/BottomGunContent", 0).Find("Equipped").gameObject.activeSelf);
+        Assert.False(Child("WeaponShop/BottomGunContent", 1).Find("Equipped").gameObject.activeSelf);
     }
 
     [Fact]
@@ -164,12 +164,12 @@ public class ShopTests : GameTest
     {
         Open("btnWeaponShop");
         Save.dollar = 60;
-        Card(0);
-        Click("WeaponShop/btnUpgrade");
-        Click("WeaponShop/btnBuyAmmo");
         Card(1);
         Click("WeaponShop/btnUpgrade");
+        Click("WeaponShop/btnBuyAmmo");
         Card(2);
+        Click("WeaponShop/btnUpgrade");
+        Card(0);
         Click("WeaponShop/btnEquip");
         Assert.Equal(new[] { ZCWeapon.M4A1 }, Save.GetListGuns().Select(g => g.weapon));
         Assert.Equal(0, Save.GetPlayerWeapon(ZCWeapon.M4A1).currentStarIdx);

@@ -23,18 +23,12 @@ public partial class Controller
     }
 
     /// <summary>
-    /// The Player of the loaded level (null outside a level), with its grenade thrower.
+    /// The Player of the loaded level (null outside a level).
     /// </summary>
     public Player GetPlayer()
     {
         if (player == null)
-        {
             player = FindObjectOfType<Player>();
-            if (player != null)
-            {
-                player.grenadeThrower = player.GetComponentInChildren<GrenadeThrower>(true);
-            }
-        }
         return player;
     }
 

@@ -16,7 +16,7 @@ public class GunSave
     }
 
     /// <summary>
-    /// The last argument's meaning is not visible in the callers (1 from the shop, 0 from the sale); it is not kept.
+    /// The last argument's meaning is not visible in its caller (the shop passes 1); it is not kept.
     /// </summary>
     public GunSave(Constants.ZCWeapon weapon, bool equipped, int currentStarIdx, int currentBullet, int clips)
     {

@@ -155,7 +155,7 @@ public class PlayerSave
         return armorLevel;
     }
 
-    public bool AffordableDollar(int amount)
+    public bool AffordableDollar(long amount)
     {
         return dollar >= amount;
     }

@@ -24,7 +24,7 @@ public class DialogSaleOff : Dialog
         {
             DialogMan.Ins.ShowWaiting(false);
             GunConfigurator cfg = Configurator.Ins.GetWeaponConfig(ZCWeapon.Tesla);
-            PlayerSave.Ins.GetListGuns().Add(new GunSave(ZCWeapon.Tesla, false, 0, cfg.maxBullet, 0));
+            PlayerSave.Ins.GetListGuns().Add(new GunSave(ZCWeapon.Tesla, false, 0, cfg.maxBullet, 1));
             MissionHandler.Ins.OnCompleteIAPPurchase();
             Controller.Ins.SchedulePlayerSave();
             EventManager.fire(ZCEvent.OnboughtSaleOffTesla.ToString());

@@ -67,7 +67,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) { values[propertyName] = value; }
         public void SetColor(string propertyName, Color value) { values[propertyName] = value; }
         public float GetFloat(string propertyName) { return values.TryGetValue(propertyName, out object v) ? (float)v : 0; }
-        public Color GetColor(string propertyName) { return values.TryGetValue(propertyName, out object v) ? (Color)v : default(Color); }
     }
 
     public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
@@ -105,12 +104,6 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public Color endColor = Color.white;
 
-        public int positionCount
-        {
-            get { return points.Length; }
-            set { Array.Resize(ref points, value); }
-        }
-
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
         public Vector3 GetPosition(int index) { return points[index]; }
@@ -145,7 +138,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Space, Escape, F, G, R, Q, E, Alpha1, Alpha2 }
+    public enum KeyCode { None, F }
 
     public static class Input
     {
@@ -153,7 +146,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 

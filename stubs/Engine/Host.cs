@@ -344,7 +344,6 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name { get { return sceneName; } }
-        public bool IsValid() { return sceneName != null; }
 
         /// <summary>The scene's root objects, shown or not (not those kept by DontDestroyOnLoad).</summary>
         public GameObject[] GetRootGameObjects() { return Host.Roots().Where(g => !g.keptOnLoad).ToArray(); }

@@ -55,16 +55,7 @@ public class LTDescr
         return this;
     }
 
-    public LTDescr setEaseLinear() { ease = t => t; return this; }
     public LTDescr setEaseInQuart() { ease = t => t * t * t * t; return this; }
-    public LTDescr setEaseOutQuad() { ease = t => t * (2 - t); return this; }
-    public LTDescr setEaseInOutQuad() { ease = t => t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t; return this; }
-
-    public LTDescr setEaseOutBack()
-    {
-        ease = t => 1 + 2.70158f * Mathf.Pow(t - 1, 3) + 1.70158f * Mathf.Pow(t - 1, 2);
-        return this;
-    }
 
     internal void Report(float value)
     {
@@ -157,40 +148,27 @@ public static class LeanTween
         });
     }
 
-    public static LTDescr move(GameObject gameObject, Vector3 to, float time)
-    {
-        return Add(gameObject, time, d =>
-        {
-            Vector3 start = Vector3.zero;
-            d.begin = () => start = gameObject.transform.position;
-            d.apply = t => gameObject.transform.position = Vector3.Lerp(start, to, t);
-        });
-    }
-
     public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
     {
-        return Add(gameObject, time, d =>
-        {
-            float start = 0;
-            d.begin = () => start = gameObject.transform.localPosition.x;
-            d.apply = t =>
-            {
-                Vector3 p = gameObject.transform.localPosition;
-                gameObject.transform.localPosition = new Vector3(Mathf.Lerp(start, to, t), p.y, p.z);
-            };
-        });
+        return MoveLocal(gameObject, new Vector3(1, 0, 0), to, time);
     }
 
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
     {
+        return MoveLocal(gameObject, new Vector3(0, 1, 0), to, time);
+    }
+
+    // Moves the local position along one axis (given as a unit vector) to the value.
+    static LTDescr MoveLocal(GameObject gameObject, Vector3 axis, float to, float time)
+    {
         return Add(gameObject, time, d =>
         {
             float start = 0;
-            d.begin = () => start = gameObject.transform.localPosition.y;
+            d.begin = () => start = Vector3.Dot(gameObject.transform.localPosition, axis);
             d.apply = t =>
             {
                 Vector3 p = gameObject.transform.localPosition;
-                gameObject.transform.localPosition = new Vector3(p.x, Mathf.Lerp(start, to, t), p.z);
+                gameObject.transform.localPosition = p + axis * (Mathf.Lerp(start, to, t) - Vector3.Dot(p, axis));
             };
         });
     }
@@ -242,10 +220,5 @@ public static class LeanTween
     public static void cancel(int uniqueId)
     {
         tweens.RemoveAll(d => d.id == uniqueId);
-    }
-
-    public static bool isTweening(GameObject gameObject)
-    {
-        return tweens.Any(d => d.hasTarget && ReferenceEquals(d.target, gameObject));
     }
 }

@@ -354,10 +354,5 @@ namespace UnityEngine
         {
             return Host.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
     }
 }

@@ -173,10 +173,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int hash;
-        internal float time;
         public int shortNameHash { get { return hash; } }
-        public float normalizedTime { get { return time; } }
-        public bool IsName(string name) { return hash == Animator.StringToHash(name); }
     }
 
     public class Animator : Behaviour
@@ -191,8 +188,6 @@ namespace UnityEngine
         string current = "Idle";
         float stateTime;
         Vector3 lastDelta;
-
-        public bool applyRootMotion;
 
         static Animator()
         {
@@ -240,7 +235,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { hash = StringToHash(current), time = stateTime };
+            return new AnimatorStateInfo { hash = StringToHash(current) };
         }
 
         public static int StringToHash(string name)
@@ -305,24 +300,7 @@ namespace UnityEngine.AI
             }
         }
 
-        public bool SetDestination(Vector3 value)
-        {
-            destination = value;
-            return true;
-        }
-
         public float remainingDistance { get { return moving ? Flat(target - transform.position).magnitude : 0; } }
-
-        public void ResetPath()
-        {
-            moving = false;
-            velocity = Vector3.zero;
-        }
-
-        public void Warp(Vector3 position)
-        {
-            transform.position = position;
-        }
 
         static Vector3 Flat(Vector3 v)
         {

@@ -10,8 +10,6 @@ namespace UnityEngine
             rng = new System.Random(seed);
         }
 
-        public static float value { get { return (float)rng.NextDouble(); } }
-
         // Max exclusive; equal bounds give min, and reversed bounds give (max, min], as in Unity.
         public static int Range(int min, int max)
         {
@@ -24,7 +22,7 @@ namespace UnityEngine
 
         public static float Range(float min, float max)
         {
-            return min + (max - min) * value;
+            return min + (max - min) * (float)rng.NextDouble();
         }
     }
 }

@@ -29,7 +29,7 @@ public static class LevelScene
         cam.AddComponent<CameraShake>();
         GameObject thrower = Node.Add(container, "GrenadeThrower");
         thrower.AddComponent<GrenadeLauncher>();
-        thrower.AddComponent<GrenadeThrower>();
+        container.GetComponent<Player>().grenadeThrower = thrower.AddComponent<GrenadeThrower>();
         thrower.SetActive(false);
         return container;
     }
