@@ -22,7 +22,6 @@ public partial class Controller
             PlayerSave.Ins.TimeStartToSaleOffTesla = Utils.GetSecondSineEpoch();
             PlayerSave.Ins.Save();
         }
-        MissionHandler.Ins.Load();
         Invoke("OneSecond", 1);
     }
 

@@ -43,6 +43,7 @@ public class PlayerSave
     public List<PlayerItem> items = new List<PlayerItem>();
     public List<int> finishedMissions = new List<int>();
     public List<TrainingMileStone> trainingMileStones = new List<TrainingMileStone>();
+    public List<Quest> quests = new List<Quest>();
 
     static string FilePath { get { return Path.Combine(Application.persistentDataPath, "player.json"); } }
 
@@ -55,8 +56,8 @@ public class PlayerSave
     }
 
     /// <summary>
-    /// A new player: some gold and dollars, the M4A1 equipped, grenades and medkits, armor level 1 and
-    /// the first upgrade of each slot of the main outpost unlocked and active.
+    /// A new player: some gold and dollars, the M4A1 equipped, grenades and medkits, the two quests, armor level 1
+    /// and the first upgrade of each slot of the main outpost unlocked and active.
     /// </summary>
     static PlayerSave NewPlayer()
     {
@@ -69,6 +70,8 @@ public class PlayerSave
         save.guns.Add(new GunSave(Constants.ZCWeapon.M4A1, true, 0, cfg.GetWeaponConfig(Constants.ZCWeapon.M4A1).maxBullet, 1));
         save.AddItem(Constants.ItemID.Grenade, 3);
         save.AddItem(Constants.ItemID.Medkit, 3);
+        save.quests.Add(new Quest { id = "UpgradeWeapon", target = 3 });
+        save.quests.Add(new Quest { id = "IAPPurchase", target = 1 });
         M_OutPost outPost = cfg.GetPlayerMainOutPost();
         foreach (M_Slot slot in outPost.GetListSlots())
         {
