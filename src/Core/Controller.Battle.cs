@@ -82,7 +82,8 @@ public partial class Controller
     }
 
     /// <summary>
-    /// The zombie dies in slow motion, with the input off, for slowMoTime of game time.
+    /// The zombie dies in slow motion, with the input off, for slowMoTime of game time (the HUD may be gone by
+    /// then, when the player left the level).
     /// </summary>
     public void PerformSlowMo(BaseZombie zombie, HitInfo hitInfo, Action onDone)
     {
@@ -92,7 +93,8 @@ public partial class Controller
         Invoker.invoke(() =>
         {
             Time.timeScale = 1;
-            IngameHUD.Ins.EnableInput(true);
+            if (IngameHUD.Ins != null)
+                IngameHUD.Ins.EnableInput(true);
         }, slowMoTime);
     }
 
