@@ -22,8 +22,7 @@ public class Player : MonoBehaviour
 	private AlphaGlowScreenFx cameraFx;
 
 	/// <summary>
-	/// With no second weapon this returns null, and the change-weapon action then calls
-	/// PerformShowUp on it.
+	/// With no second weapon this returns null, and the change-weapon action keeps the gun in hand.
 	/// </summary>
 	BaseGun GetOtherWeapon()
 	{
@@ -339,7 +338,7 @@ public class Player : MonoBehaviour
 		// The swap only happens when the current weapon agrees to holster; the HUD is then rewired
 		// to the new gun, replacing every action set here.
 		hud.SetActionOnPressChangeWeapon(() => {
-			if (usingWeapon.PerformShowDown())
+			if (GetOtherWeapon() != null && usingWeapon.PerformShowDown())
 			{
 				BaseGun newWeapon = GetOtherWeapon();
 				newWeapon.PerformShowUp();

@@ -39,9 +39,8 @@ public class ZombieMassacreScene : MonoBehaviour {
 	void ResetRedoMission()
 	{
 		int curDay = Utils.GetCurrentDayOfYear();
-		// Day-of-year falls after New Year, so the counters are not reset then until the day
-		// number passes the saved one.
-		if(curDay > PlayerSave.Ins.LastRedoMissionDay)
+		// Any other day than the saved one resets the counters, New Year's too.
+		if(curDay != PlayerSave.Ins.LastRedoMissionDay)
 		{
 			foreach(var redoData in PlayerSave.Ins.ListMissionRedoData)
 			{

@@ -215,6 +215,17 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void ChangeWeaponWithOneGunKeepsItInHand()
+    {
+        StartLevel(W.M4A1, W.None);
+        Hold("btnChangeWeapon").OnPointerDown(null);
+        Host.Run(1);
+        Hold("btnFire").OnPointerDown(null);
+        Host.Run(0.3f);
+        Assert.True(Remain(W.M4A1) < ClipSize(W.M4A1));
+    }
+
+    [Fact]
     public void KatanaSlashComboChopsTheHeadInSlowMotion()
     {
         StartLevel(W.Katana, W.None);

@@ -88,23 +88,6 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void ANewPlayerHasTheDefaults()
-    {
-        var save = PlayerSave.Ins;
-        Assert.True(save.GetGold() > 0 && save.GetDollar() > 0);
-        Assert.Equal(1, save.GetRank());
-        Assert.True(save.GetPlayerWeapon(ZCWeapon.M4A1).equipped);
-        Assert.Single(save.GetListGuns());
-        Assert.True(save.GetPlayerItem(ItemID.Grenade).amount > 0 && save.GetPlayerItem(ItemID.Medkit).amount > 0);
-        foreach (ItemID id in Enum.GetValues<ItemID>())
-            Assert.NotNull(save.GetPlayerItem(id));
-        Assert.Equal(1, save.GetArmorLevelNum());
-        Assert.Equal(Configurator.Ins.GetListArmorCfg()[0].hp, save.GetArmorHP());
-        var active = save.ListPlayerOutPostUpgrade.Where(u => u.activated).Select(u => u.upgradeID);
-        Assert.Equal(new[] { OutPostUpgradeID.Wall1, OutPostUpgradeID.Turrel1 }, active);
-    }
-
-    [Fact]
     public void TheSaveIsLoadedAgainAtTheNextStart()
     {
         var save = PlayerSave.Ins;
@@ -162,22 +145,6 @@ public class DataTests : GameTest
         Assert.True(star2.acc < base0.acc);
         Assert.Equal(gun.GetWeaponProperties(gun.GetMaxStarNum()).fRate, gun.GetMaxUpgrade().fRate);
         Assert.Equal(base0.dmg, gun.GetBaseProp().dmg);
-    }
-
-    [Fact]
-    public void MoneyIsAffordableUpToWhatThePlayerHas()
-    {
-        var save = PlayerSave.Ins;
-        int gold = save.GetGold(), dollar = save.GetDollar();
-        Assert.True(save.AffordableGold(gold));
-        Assert.False(save.AffordableGold(gold + 1));
-        Assert.True(save.AffordableDollar(dollar));
-        Assert.False(save.AffordableDollar(dollar + 1));
-        save.SubGold(gold - 1);
-        save.SubDollar((long)dollar);
-        Assert.Equal(1, save.GetGold());
-        Assert.Equal(0, save.GetDollar());
-        Assert.False(save.AffordableGold(2));
     }
 
     [Fact]

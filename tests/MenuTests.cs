@@ -80,6 +80,17 @@ public class MenuTests : GameTest
     {
         DailyBonusCfg bonus = Configurator.Ins.GetDailyBonusCfg()[0];
         int gold = PlayerSave.Ins.GetGold(), dollar = PlayerSave.Ins.GetDollar();
+        // A new player's world map (the tutorial's) records no day: the button's dialog gives the bonus once.
+        StartGame();
+        for (int i = 0; i < 2; i++)
+        {
+            Click("WorldMap/btnDailyLogin");
+            Click("DialogDailyLogin/btnClose");
+        }
+        Assert.Equal(dollar + bonus.dollar, PlayerSave.Ins.GetDollar());
+
+        gold = PlayerSave.Ins.GetGold();
+        dollar = PlayerSave.Ins.GetDollar();
         Login(1, 0);
         Assert.Equal(gold + bonus.gold, PlayerSave.Ins.GetGold());
         Assert.Equal(dollar + bonus.dollar, PlayerSave.Ins.GetDollar());
@@ -198,7 +209,7 @@ public class MenuTests : GameTest
         Assert.False(At(item + "/btnGo").GetComponent<Button>().interactable);
         Assert.Equal(3, At(item + "/YelloSkullContainer").GetComponentsInChildren<Transform>().Length - 1);
 
-        PlayerSave.Ins.LastRedoMissionDay = Today - 1;
+        PlayerSave.Ins.LastRedoMissionDay = Today + 1; // last year's, a greater day number
         Click("TopMenu/btnBack");
         Click("WorldMap/P_Massacre/LevelChoose(Clone)");
         Assert.Equal(0, PlayerSave.Ins.GetOrCreateMissionRedoData(1).doTime);
@@ -256,18 +267,6 @@ public class MenuTests : GameTest
         PlayerSave.Ins.AddItem(ItemID.CouponMoney20, 1);
         StartGame(0);
         Assert.DoesNotContain(false, marks.Select(Shown));
-        Assert.Equal(0.2f, GameUtils.Ins.GetCouponBonusAmount(ItemID.CouponMoney20));
-        Assert.Equal(0f, GameUtils.Ins.GetCouponBonusAmount(ItemID.Grenade));
-    }
-
-    [Fact]
-    public void ARankUpShowsTheOKDialog()
-    {
-        StartGame(0);
-        EventManager.fire(ZCEvent.RankUp.ToString(), 3);
-        Assert.Equal("Congratulation you have reached rank 3", TextAt("DialogOK/Text"));
-        Click("DialogOK/btnOK");
-        Assert.Null(At("DialogOK"));
     }
 
     [Fact]

@@ -256,6 +256,8 @@ public class MissionTests : GameTest
         Assert.Equal(dollar + 2 * reward.dollar, PlayerSave.Ins.GetDollar());
         Assert.Equal(gold + reward.gold, PlayerSave.Ins.GetGold());
         Assert.Equal(exp + 2 * reward.exp, PlayerSave.Ins.exp);
+        Assert.Equal("Congratulation you have reached rank 2", Text("DialogOK/Text"));
+        Click("DialogOK/btnOK");
 
         dollar = PlayerSave.Ins.GetDollar();
         Click("WorldMap/P_Massacre/LevelChoose(Clone)");

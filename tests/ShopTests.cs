@@ -124,7 +124,7 @@ public class ShopTests : GameTest
         Click("WeaponShop/btnEquip");
         Assert.Equal(Mapping.GetGunName(ZCWeapon.M4A1VIP), TextAt("DialogEquipWeapon/btnGun2"));
         Click("DialogEquipWeapon/btnGun1");
-        Assert.Equal(new[] { ZCWeapon.M4A1VIP, ZCWeapon.Glock }, Save.GetListGuns().Where(g => g.equipped).Select(g => g.weapon));
+        Assert.Equal(new[] { ZCWeapon.Glock, ZCWeapon.M4A1VIP }, Save.GetListGuns().Where(g => g.equipped).Select(g => g.weapon));
         Assert.False(Child("WeaponShop/BottomGunContent", 1).Find("Equipped").gameObject.activeSelf);
     }
 

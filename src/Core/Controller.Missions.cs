@@ -13,6 +13,8 @@ public partial class Controller
 
     private MapDataParser.Map chosenMap;
     private bool replay;
+    // The rank before a won mission's reward: back in the Menu, the world map hears each rank gained.
+    private int rankBeforeReward = int.MaxValue;
 
     // Static handlers: registering them again (a new Controller) adds nothing.
     void InitMissions()
@@ -59,6 +61,8 @@ public partial class Controller
     {
         if (Ins != null && Ins.chosenMap != null && scene.name == Ins.chosenMap.mapName)
             ArmPlayer();
+        while (Ins != null && scene.name == "Menu" && Ins.rankBeforeReward < PlayerSave.Ins.GetRank())
+            EventManager.fire(ZCEvent.RankUp.ToString(), ++Ins.rankBeforeReward);
         EventManager.fire(ZCEvent.OnSceneLoaded.ToString(), scene);
     }
 
@@ -82,6 +86,7 @@ public partial class Controller
             PlayerSave save = PlayerSave.Ins;
             save.AddDollar(chosenMap.reward.dollar * (save.IsX2Dollar() ? 2 : 1));
             save.AddGold(chosenMap.reward.gold);
+            rankBeforeReward = save.GetRank();
             save.AddExp(chosenMap.reward.exp * (save.IsX2Exp() ? 2 : 1));
             if (replay)
                 save.GetOrCreateMissionRedoData(chosenMap.level).doTime++;

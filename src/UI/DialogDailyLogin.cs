@@ -1,5 +1,5 @@
 /// <summary>
-/// The daily login bonus dialog: shows the streak's day and its bonus, and gives it the first time that day (the world map then saves the day).
+/// The daily login bonus dialog: shows the streak's day and its bonus, and gives it the first time that day.
 /// </summary>
 public class DialogDailyLogin : Dialog
 {
@@ -15,6 +15,8 @@ public class DialogDailyLogin : Dialog
         {
             PlayerSave.Ins.AddDollar(bonus.dollar);
             PlayerSave.Ins.AddGold(bonus.gold);
+            PlayerSave.Ins.LastLoginDay = Utils.GetCurrentDayOfYear();
+            PlayerSave.Ins.Save();
         }
     }
 }

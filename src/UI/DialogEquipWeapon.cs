@@ -46,7 +46,12 @@ public class DialogEquipWeapon : Dialog
         GunSave replaced = slot < equipped.Count ? equipped[slot] : null;
         if (replaced != null)
             replaced.equipped = false;
-        PlayerSave.Ins.GetPlayerWeapon(weapon).equipped = true;
+        // The save's gun order decides the hands, so the new gun takes the replaced one's place (else the last).
+        List<GunSave> guns = PlayerSave.Ins.GetListGuns();
+        GunSave gun = PlayerSave.Ins.GetPlayerWeapon(weapon);
+        guns.Remove(gun);
+        guns.Insert(replaced != null ? guns.IndexOf(replaced) : guns.Count, gun);
+        gun.equipped = true;
         PlayerSave.Ins.Save();
         if (onOk != null)
             onOk(weapon, replaced == null ? ZCWeapon.None : replaced.weapon, slot, equipped.Count);

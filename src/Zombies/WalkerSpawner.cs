@@ -54,7 +54,7 @@ public class WalkerSpawner : MonoBehaviour
             go.transform.position = point.position;
             go.transform.rotation = point.rotation;
             BaseZombie zombie = go.GetComponent<BaseZombie>();
-            zombie.SetInitHP(zombie.GetCurrentHP() * spawnData.hitPointMul);
+            zombie.SetInitHP(Mathf.Round(zombie.GetCurrentHP() * spawnData.hitPointMul));
             zombie.SetTargetAndMove(player, player);
             wave.Add(zombie);
         }
