@@ -1,5 +1,6 @@
 // The start: does the Unity host's part. Loads the Menu scene, runs frames, and reads one command a line
-// from standard input: click PATH, press PATH, release PATH, type PATH TEXT, key KEY, wait SECONDS, show [PATH], quit.
+// from standard input: click PATH, press PATH, release PATH, drag PATH DX DY, type PATH TEXT, key KEY, wait SECONDS,
+// show [PATH], quit. With the argument "designer", the tester's switch shows the world map's designer tool box.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,8 +11,9 @@ static class Program
 {
     const float FramesAfterCommand = 0.3f;
 
-    static void Main()
+    static void Main(string[] args)
     {
+        TesterComp.Ins.showDesignerToolBox = args.Contains("designer");
         GameScenes.Register();
         Host.LoadSceneNow("Menu");
         Host.Run(1);
@@ -42,6 +44,7 @@ static class Program
             case "click": Click(Find(path)); break;
             case "press": Pointer(Find(path), true); break;
             case "release": Pointer(Find(path), false); break;
+            case "drag": Drag(Find(path), rest); break;
             case "type": Find(path).GetComponent<Text>().text = rest ?? ""; break;
             case "key":
                 KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), path, true);
@@ -81,13 +84,34 @@ static class Program
     static void Pointer(GameObject go, bool down)
     {
         var data = new PointerEventData();
-        foreach (Component c in go.GetComponents<Component>())
+        foreach (Component c in Handlers(go, down ? typeof(IPointerDownHandler) : typeof(IPointerUpHandler), "press"))
         {
-            if (down && c is IPointerDownHandler d)
-                d.OnPointerDown(data);
-            if (!down && c is IPointerUpHandler u)
-                u.OnPointerUp(data);
+            if (down)
+                ((IPointerDownHandler)c).OnPointerDown(data);
+            else
+                ((IPointerUpHandler)c).OnPointerUp(data);
         }
+    }
+
+    // "DX DY": the drag's delta in screen points.
+    static void Drag(GameObject go, string delta)
+    {
+        float[] d = (delta ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        if (d.Length != 2)
+            throw new ArgumentException("drag takes PATH DX DY");
+        var data = new PointerEventData { delta = new Vector2(d[0], d[1]) };
+        foreach (Component c in Handlers(go, typeof(IDragHandler), "drag"))
+            ((IDragHandler)c).OnDrag(data);
+    }
+
+    static Component[] Handlers(GameObject go, Type handler, string what)
+    {
+        if (!go.activeInHierarchy)
+            throw new InvalidOperationException(go.name + " is not shown");
+        Component[] handlers = go.GetComponents<Component>().Where(handler.IsInstanceOfType).ToArray();
+        if (handlers.Length == 0)
+            throw new InvalidOperationException(go.name + " takes no " + what);
+        return handlers;
     }
 
     static void Show(string path)
@@ -97,5 +121,9 @@ static class Program
             foreach (Text text in root.GetComponentsInChildren<Text>())
                 if (text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
                     Console.WriteLine(Host.PathOf(text.transform) + ": " + text.text);
+        foreach (GameObject root in roots.ToList())
+            foreach (Slider slider in root.GetComponentsInChildren<Slider>())
+                if (slider.gameObject.activeInHierarchy)
+                    Console.WriteLine(Host.PathOf(slider.transform) + ": " + slider.value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
     }
 }

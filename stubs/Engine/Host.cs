@@ -269,23 +269,43 @@ namespace UnityEngine
             SceneManager.RaiseLoaded(SceneManager.current);
         }
 
-        /// <summary>Finds an object by its path from a root object ("WorldMap/btnWeaponShop"), active or not.</summary>
+        /// <summary>
+        /// Finds an object by its path from a root object ("WorldMap/btnWeaponShop"), active or not. A part "NAME[i]" is
+        /// the i-th (from 0) of the same-named siblings; "NAME" alone is the first one that holds the rest of the path.
+        /// </summary>
         public static GameObject FindPath(string path)
         {
-            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-            foreach (GameObject root in LiveObjects().Where(g => g.transform.parent == null && g.name == parts[0]))
+            Transform found = Find(Roots().Select(g => g.transform), path.Trim('/').Split('/'), 0);
+            return found == null ? null : found.gameObject;
+        }
+
+        static Transform Find(IEnumerable<Transform> siblings, string[] parts, int i)
+        {
+            string name = parts[i];
+            int open = name.LastIndexOf('['), index = -1;
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
+                name = name.Substring(0, open);
+            else
+                index = -1;
+            List<Transform> named = siblings.Where(t => t.name == name).ToList();
+            if (index >= 0)
+                named = named.Skip(index).Take(1).ToList();
+            foreach (Transform t in named)
             {
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (t != null)
-                    return t.gameObject;
+                Transform found = i + 1 == parts.Length ? t : Find(t.Cast<Transform>(), parts, i + 1);
+                if (found != null)
+                    return found;
             }
             return null;
         }
 
-        /// <summary>The path of an object from its root, as FindPath reads it.</summary>
+        /// <summary>The path of an object from its root, as FindPath reads it: "[i]" after a name from its second same-named sibling on.</summary>
         public static string PathOf(Transform t)
         {
-            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+            IEnumerable<Transform> siblings = t.parent == null ? Roots().Select(g => g.transform) : t.parent.Cast<Transform>();
+            int index = siblings.Where(s => s.name == t.name).ToList().IndexOf(t);
+            string part = index > 0 ? t.name + "[" + index + "]" : t.name;
+            return t.parent == null ? part : PathOf(t.parent) + "/" + part;
         }
 
         public static IEnumerable<GameObject> Roots()

@@ -34,9 +34,8 @@ public static class LevelScene
         return container;
     }
 
-    // The zombies' marks on the ground below the camera: the spawn points in a row straight ahead of the player, in
-    // the line of fire, as the start has no aiming (the WalkerSpawner's children), and the bat's fly points, flown
-    // in name order.
+    // The zombies' marks on the ground below the camera: the spawn points in a row straight ahead of the player (the
+    // WalkerSpawner's children), and the bat's fly points, flown in name order.
     static void BuildMarks()
     {
         Transform spawner = Node.Add<WalkerSpawner>(null, "WalkerSpawner").transform;

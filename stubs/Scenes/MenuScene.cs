@@ -24,6 +24,15 @@ public static class MenuScene
         top.btnPlusDollar = Btn(top.transform, "btnPlusDollar", "+");
         top.btnPlusGold = Btn(top.transform, "btnPlusGold", "+");
 
+        // Before the world map, whose Start tells the loading screen of a first play.
+        var loading = Node.Add<LoadingHandler>(null, "Loading");
+        Object.DontDestroyOnLoad(loading);
+        Btn(loading.transform, "TapToStart", null);
+        Node.Add(loading.transform, "HandGesture");
+        Node.Add(loading.transform, "ZombieSquad");
+        Node.Text(loading.transform, "TxtTouchAnyWhere", "Touch anywhere to start");
+        Node.Text(loading.transform, "TxtLoading", "Loading...");
+
         BuildWorldMap();
 
         ShopScreens.Build();
@@ -32,14 +41,6 @@ public static class MenuScene
         Node.Text(massacre.transform, "Title", "Zombie massacre: replay a finished mission");
         massacre.missionItemContainer = Node.Add(massacre.transform, "MissionItems").transform;
         massacre.gameObject.SetActive(false);
-
-        var loading = Node.Add<LoadingHandler>(null, "Loading");
-        Object.DontDestroyOnLoad(loading);
-        Btn(loading.transform, "TapToStart", null);
-        Node.Add(loading.transform, "HandGesture");
-        Node.Add(loading.transform, "ZombieSquad");
-        Node.Text(loading.transform, "TxtTouchAnyWhere", "Touch anywhere to start");
-        Node.Text(loading.transform, "TxtLoading", "Loading...");
 
         var debug = Node.Add<ZDebug>(null, "Debug");
         debug.btnClose = Btn(debug.transform, "btnClose", "Close");
