@@ -286,9 +286,8 @@ public class MainBaseScene : MonoBehaviour
 
             int count = upgradeOutPostCfg.listUpgradeInfo.Count;
 
-            // Level comes from the slot's active upgrade, not from the clicked config, so this
-            // assumes the owned item here is the one equipped.
-            PlayerOutPostUpgrade playerOutPostUpgrade = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+            // Level comes from the player's own upgrade with the clicked ID in this slot.
+            PlayerOutPostUpgrade playerOutPostUpgrade = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeOutPostCfg.upgradeID);
             int idx = playerOutPostUpgrade.startIdx;
             // startIdx counts the levels bought: when it reaches the number of level entries,
             // there is no next price and the button shows Max.
@@ -332,7 +331,7 @@ public class MainBaseScene : MonoBehaviour
         UnityEngine.Object barPropertiesPf = ResourceLoader.Ins.Load<UnityEngine.Object>("UI/PropertiesBar");
 
         upgradeName.SetText(Utils.InsertSpaceBeettweenUpperOrNumber(upgradeOutPostCfg.upgradeID.ToString()));
-        PlayerOutPostUpgrade playerUpgradeAtSlot = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+        PlayerOutPostUpgrade playerUpgradeAtSlot = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeOutPostCfg.upgradeID);
         if (owned)
         {
             upgradeStarNum.SetText("x " + playerUpgradeAtSlot.startIdx);
@@ -480,7 +479,7 @@ public class MainBaseScene : MonoBehaviour
         {
             if (PlayerSave.Ins.AffordableDollar(dollarCost))
             {
-                PlayerOutPostUpgrade playerUpgradeAtSlot = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+                PlayerOutPostUpgrade playerUpgradeAtSlot = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeItemCfg.upgradeID);
                 // Money is taken and the level raised only after the Yes click, and only when
                 // affordable; the dialog closes either way.
                 PlayerSave.Ins.SubDollar(dollarCost);

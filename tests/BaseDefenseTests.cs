@@ -123,6 +123,30 @@ public class BaseDefenseTests : GameTest, IDisposable
         Assert.False(Wall().collapsed);
     }
 
+    // The HP the zombies lose to the equipped turret in three seconds.
+    static float TurretDamage()
+    {
+        StartDefense();
+        RunUntil(() => Zombies().Length > 0, 2);
+        foreach (BaseZombie z in Zombies())
+            z.init(1000);
+        Host.Run(3);
+        return Zombies().Sum(z => 1000 - z.GetCurrentHP());
+    }
+
+    [Fact]
+    public void TheTurretHitsTheZombiesAtItsRateAndHarderOnceUpgraded()
+    {
+        float lost = TurretDamage();
+        Assert.Equal(60, lost);
+        Host.Reset();
+        PlayerSave.Ins.ListPlayerOutPostUpgrade.Find(u => u.upgradeID == OutPostUpgradeID.Turrel1).startIdx = 2;
+        PlayerSave.Ins.Save();
+        lost = TurretDamage();
+        Assert.Equal(0, lost % 15);
+        Assert.InRange(lost, 105, 120);
+    }
+
     [Fact]
     public void ZombiesReachingTheFallenGateGoOnToTheFailedPoint()
     {

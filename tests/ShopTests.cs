@@ -331,6 +331,26 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void AnOwnedUpgradeThatIsNotEquippedShowsAndRaisesItsOwnLevel()
+    {
+        Open("btnMainBase");
+        Click(Child("MainBase/HorizontalBar/Content", 0));
+        Click(Item(1));
+        Confirm("btnRed");
+        Save.AddDollar(5000);
+        Confirm("btnRed");
+        Click(Item(0));
+        Assert.Equal("x 0", TextAt("MainBase/TopLayer/StarNum"));
+        Assert.Equal("300", TextAt("MainBase/TopLayer/btnRed/Upgrade/UpgradePrice"));
+        Confirm("btnRed");
+        Assert.Equal(1, Upgrade(OutPostUpgradeID.Wall1).startIdx);
+        Assert.Equal(1, Upgrade(OutPostUpgradeID.Wall2).startIdx);
+        Assert.Equal("x 1", TextAt("MainBase/TopLayer/StarNum"));
+        Assert.True(Shown("MainBase/TopLayer/btnBlue/Equip"));
+        Assert.Equal(4900, Save.GetDollar());
+    }
+
+    [Fact]
     public void TheBaseScreenRefusesUnlocksAndUpgradesWhenTheMoneyIsShort()
     {
         Open("btnMainBase");

@@ -1,4 +1,4 @@
-// Stand-in for the Unity editor's shop prefabs: the gun cards and shop models, the base upgrade items and models, and the shop dialogs.
+// Stand-in for the Unity editor's shop prefabs: the gun cards and shop models, the base upgrade items and models (a turret's with its reach), and the shop dialogs.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -52,7 +52,10 @@ public static class ShopPrefabs
                     GameObject model = Node.Add(null, id.ToString());
                     Node.Add<MeshRenderer>(model.transform, "Model");
                     if (id.ToString().StartsWith("Turrel"))
+                    {
                         Node.Add<MeshRenderer>(model.transform, "MuzzleFlash");
+                        model.AddComponent<Turrel>().reach = 20;
+                    }
                     return model;
                 });
         MenuPrefabs.Dialog<DialogConfirmBuy>("", "btnYes", "btnNo");
