@@ -9,6 +9,8 @@ using W = Constants.ZCWeapon;
 public class BattleTests : GameTest
 {
     const string Level = "City";
+    // Where the level's wave walks up, between its nearest spawn point (z 10) and the player.
+    const float WaveZ = 7;
 
     // The level as the Controller starts it: the Controller (kept from the Menu), the level scene, the player armed with
     // its two equipped guns (each owned with the given reserve; the first one's spread a shot set when given), the first put up.
@@ -242,7 +244,7 @@ public class BattleTests : GameTest
     public void M4A1VIPLaunchesAGrenadeWhenCool()
     {
         StartLevel(W.M4A1VIP, W.None);
-        Boomer boomer = MakeBoomer(20);
+        Boomer boomer = MakeBoomer(WaveZ);
         Host.Step();
         Image fill = Find("IngameHUD/btnGrenadeLaunch").GetComponent<Image>();
         Assert.Equal(0, fill.fillAmount);
@@ -260,7 +262,7 @@ public class BattleTests : GameTest
     public void ItemButtonsThrowAGrenadeUseAMedkitAndBuyAmmo()
     {
         StartLevel(W.AK47, W.None);
-        Boomer boomer = MakeBoomer(20);
+        Boomer boomer = MakeBoomer(WaveZ);
         PlayerItem grenades = PlayerSave.Ins.GetPlayerItem(Constants.ItemID.Grenade);
         PlayerItem medkits = PlayerSave.Ins.GetPlayerItem(Constants.ItemID.Medkit);
         grenades.amount = 1;

@@ -86,6 +86,8 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
         /// <summary>The nearest active, enabled box collider on a layer of the mask that the ray meets within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
@@ -137,6 +139,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1;
+        public bool useGravity = true;
 
         static Rigidbody()
         {
@@ -144,8 +147,30 @@ namespace UnityEngine
             {
                 foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>())
                     if (!r.isKinematic)
-                        r.transform.position = r.transform.position + r.velocity * dt;
+                        r.Move(dt);
             };
+        }
+
+        // Falls under gravity; a move that enters a collider from above (one of another object: a ragdoll's parts pass
+        // each other) stops on its top, just off it so that the next move starts outside it: the body lands and rests.
+        void Move(float dt)
+        {
+            if (useGravity)
+                velocity = velocity + Physics.gravity * dt;
+            Vector3 step = velocity * dt;
+            var ray = new Ray(transform.position, step);
+            float best = step.magnitude;
+            Vector3 stop = Vector3.zero;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (c.enabled && c.transform.root != transform.root && c.Raycast(ray, out float distance, out Vector3 normal)
+                    && normal.y > 0 && distance <= best)
+                {
+                    best = distance;
+                    stop = normal;
+                }
+            if (stop != Vector3.zero)
+                velocity = Vector3.zero;
+            transform.position = ray.GetPoint(best) + stop * 0.001f;
         }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)

@@ -8,6 +8,7 @@ public static class BaseDefenseScene
     public static void Build()
     {
         LevelScene.BuildHUD(LevelScene.BuildPlayer());
+        LevelScene.BuildGround();
 
         MainBaseHandler handler = Node.Add<MainBaseHandler>(null, "MainBaseHandler");
         Transform t = handler.transform;

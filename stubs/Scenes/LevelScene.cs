@@ -1,5 +1,6 @@
 // Stand-in for the Unity editor's level scenes (one a map): the player with its camera and grenade thrower, a wall in
-// front of it, the zombies' spawn and fly points, and the battle HUD with every field and named child IngameHUD uses.
+// front of it, the ground, the zombies' spawn and fly points, and the battle HUD with every field and named child
+// IngameHUD uses.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +15,7 @@ public static class LevelScene
         wall.transform.position = new Vector3(0, 0, 30);
         wall.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
 
+        BuildGround();
         BuildHUD(container);
         BuildMarks();
     }
@@ -32,6 +34,14 @@ public static class LevelScene
         container.GetComponent<Player>().grenadeThrower = thrower.AddComponent<GrenadeThrower>();
         thrower.SetActive(false);
         return container;
+    }
+
+    // The ground the zombies walk on and a grenade lands on: a box whose top is at their feet, 1.3 below the camera.
+    public static void BuildGround()
+    {
+        GameObject ground = Node.Add(null, "Ground");
+        ground.transform.position = new Vector3(0, -1.8f, 15);
+        ground.AddComponent<BoxCollider>().size = new Vector3(60, 1, 50);
     }
 
     // The zombies' marks on the ground below the camera: the spawn points in a row straight ahead of the player, in
