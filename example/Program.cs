@@ -118,12 +118,13 @@ static class Program
     {
         var roots = path == null ? Host.Roots() : new[] { Find(path) };
         foreach (GameObject root in roots.ToList())
+        {
             foreach (Text text in root.GetComponentsInChildren<Text>())
                 if (text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
                     Console.WriteLine(Host.PathOf(text.transform) + ": " + text.text);
-        foreach (GameObject root in roots.ToList())
             foreach (Slider slider in root.GetComponentsInChildren<Slider>())
                 if (slider.gameObject.activeInHierarchy)
                     Console.WriteLine(Host.PathOf(slider.transform) + ": " + slider.value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

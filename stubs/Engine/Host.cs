@@ -282,14 +282,12 @@ namespace UnityEngine
         static Transform Find(IEnumerable<Transform> siblings, string[] parts, int i)
         {
             string name = parts[i];
-            int open = name.LastIndexOf('['), index = -1;
-            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
-                name = name.Substring(0, open);
+            int open = name.LastIndexOf('[');
+            List<Transform> named;
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out int index))
+                named = siblings.Where(t => t.name == name.Substring(0, open)).Skip(index).Take(1).ToList();
             else
-                index = -1;
-            List<Transform> named = siblings.Where(t => t.name == name).ToList();
-            if (index >= 0)
-                named = named.Skip(index).Take(1).ToList();
+                named = siblings.Where(t => t.name == name).ToList();
             foreach (Transform t in named)
             {
                 Transform found = i + 1 == parts.Length ? t : Find(t.Cast<Transform>(), parts, i + 1);
