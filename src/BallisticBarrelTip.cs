@@ -94,10 +94,11 @@ public class BallisticBarrelTip : MonoBehaviour
             });
 
             // The end color tweens to the start color over 0.2 s, then the line returns to the
-            // pool.
+            // pool. The tween keeps its own line, as a newer shot replaces currentLineRenderer.
+            LineRenderer line = currentLineRenderer;
             LeanTween.value(currentLineRenderer.gameObject, delegate (Color color)
             {
-                currentLineRenderer.endColor = color;
+                line.endColor = color;
             }, currentLineRenderer.endColor, currentLineRenderer.startColor, .2f)
              .setOnComplete(delegate (object bulletToReused)
              {

@@ -50,8 +50,11 @@ public abstract class BaseZombie : MonoBehaviour {
 		if (IsDead ()) {
 			PlayDeadSound ();
 			// The ragdoll is switched on before the head is cloned and the force is added, so the
-			// physics acts on non-kinematic bodies.
-			EnableRagDoll (rids, true);
+			// physics acts on non-kinematic bodies. Nemesis keeps its body and plays its death.
+			if (GetZombieType () != Constants.ZCZombie.Nemesis)
+				EnableRagDoll (rids, true);
+			else
+				PerformDeadAnim (hitInfo);
 			InterpolateRidBody (RigidbodyInterpolation.Interpolate);
 			if (hitLimp == Constants.HitLimp.Head) {
 				HideLimp (hitLimp);

@@ -338,8 +338,8 @@ public class IngameHUD : MonoBehaviour
         CText txt_missionInfo = Utils.FindDeepChild(txtMissionInfo, "CText").GetComponent<CText>();
         txt_missionInfo.SetText("End Wave", true);
 
-        // The End Wave banner stays up for the configured wave delay.
-        Invoker.invoke(() => { txtMissionInfo.gameObject.SetActive(false); } , Configurator.Ins.GetWaveDelay());
+        // The End Wave banner stays up for the configured wave delay, unless the HUD went first.
+        Invoker.invoke(() => { if (this != null) txtMissionInfo.gameObject.SetActive(false); } , Configurator.Ins.GetWaveDelay());
     }
 
     internal void SetActionWhenTouchAim(Action action)

@@ -212,7 +212,7 @@ public class MainBaseHandler : MonoBehaviour {
         Vector3 directionVec = spawnPoint - spawnGroup.transform.position;
         Vector3 point = Vector3.zero;
         if (coord != null) {
-            Vector3 cross = Vector3.Cross(coord.forward, directionVec);
+            Vector3 cross = Vector3.Cross(spawnGroup.transform.forward, directionVec);
             float angle = Vector3.Angle(spawnGroup.transform.forward, directionVec) * (cross.y > 0 ? 1 : -1);
             point = Quaternion.AngleAxis(angle, Vector3.up) * coord.forward * directionVec.magnitude + coord.position;
         }

@@ -43,7 +43,7 @@ public class WorldMapScene : MonoBehaviour
 					PlayerSave.Ins.LoginStreak = 1;
 				}
 			}
-			else if (PlayerSave.Ins.LastLoginDay < currentDay) //they skip some days
+			else if (PlayerSave.Ins.LastLoginDay != Utils.GetCurrentDayOfYear()) //they skip some days
 			{
 				PlayerSave.Ins.LoginStreak = 1;
 			}

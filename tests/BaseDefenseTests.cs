@@ -107,12 +107,19 @@ public class BaseDefenseTests : GameTest, IDisposable
     public void ZombiesSpawnAtTheirGroupsPointsAndAttackAtTheNearestWallPosition()
     {
         StartDefense();
+        // Group 1's coordinator turned a quarter from its group: each route point keeps its spawn point's side.
+        Transform coord = GameObject.Find("Coord1").transform;
+        coord.rotation = Quaternion.Euler(0, 90, 0);
         RunUntil(() => Zombies().Length > 0, 2);
+        Transform group1 = GameObject.Find(Tag_MarkPoint_SpawnGroup + 1).transform;
+        var routes = Zombies().Where(z => z.transform.position.x < 0).ToDictionary(z => z, z => coord.TransformPoint(group1.InverseTransformPoint(z.transform.position)));
         foreach (int id in new[] { 1, 2 })
         {
             var points = GameObject.Find(Tag_MarkPoint_SpawnGroup + id).GetComponent<SpawnGroup>().GetSpawnPoints();
             Assert.Equal(3, Zombies().Count(z => points.Contains(z.transform.position)));
         }
+        Host.Run(0.2f);
+        Assert.All(routes, r => Assert.True(Vector3.Distance(r.Value, r.Key.GetComponent<NavMeshAgent>().destination) < 0.01f));
         Host.Run(6);
         Transform wall = GameObject.Find("WallPositions").transform;
         Assert.All(Zombies(), z =>

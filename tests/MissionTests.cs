@@ -191,7 +191,7 @@ public class MissionTests : GameTest
     [Fact]
     public void TheBoomerExplodesBatsFlyTheirPointsAndTheNemesisAnnouncesItselfAndFeelsTheTesla()
     {
-        var (hits, deaths) = StartWave(new Wave { boomer = 1, nemesis = 1, bat = 2 });
+        var (hits, deaths) = StartWave(new Wave { boomer = 1, nemesis = 2, bat = 2 });
         Assert.True(At("IngameHUD/lockHUD").activeSelf);
         Host.Run(1);
         Shoot(Alive<Bat>(ZCZombie.Bat).transform, 1);
@@ -212,6 +212,10 @@ public class MissionTests : GameTest
         Assert.Equal("Attack", animator.currentState);
         Shoot(Hip(nemesis), 100000);
         Assert.Equal("Die", animator.currentState);
+        // A slash kills the other one the same way, without a ragdoll.
+        Nemesis slashed = Alive<Nemesis>(ZCZombie.Nemesis);
+        slashed.GetHitBySlash(Hit(Hip(slashed), 100000));
+        Assert.Equal("Die", slashed.GetComponent<Animator>().currentState);
         Assert.Equal(2, deaths.Count);
         Host.Step();
         Assert.Equal("Mission Success", Text("IngameHUD/txtMissionInfo/CText"));
