@@ -41,7 +41,7 @@ public class GunClip : MonoBehaviour
         {
             return;
         }
-        EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetRemainBulletInClip()));
+        EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetMissingBulletInClip()));
     }
 
     private void OnGunInitialize(object obj)
@@ -70,7 +70,7 @@ public class GunClip : MonoBehaviour
         {
             // An empty clip triggers the reload path automatically, with the missing count as
             // payload.
-            EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetRemainBulletInClip()));
+            EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetMissingBulletInClip()));
         }
     }
 
@@ -88,7 +88,7 @@ public class GunClip : MonoBehaviour
         EventManager.removeListener(Constants.ZCEvent.GunClipReloaded.ToString(), OnGunClipReloaded);
     }
 
-    private int GetRemainBulletInClip()
+    private int GetMissingBulletInClip()
     {
         return clipSize - currentBulletInClip;
     }

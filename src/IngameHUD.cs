@@ -347,7 +347,7 @@ public class IngameHUD : MonoBehaviour
         actionWhenTouchAim = action;
     }
 
-    internal void EnableAnimButton(bool enable)
+    internal void EnableAimButton(bool enable)
     {
         btnAim.gameObject.SetActive(enable);
     }

@@ -514,10 +514,10 @@ public class MainBaseScene : MonoBehaviour
                 TopMenu.Ins.UpdateView();
 
                 //A slot can only activate 1 upgrade at a time
-                PlayerOutPostUpgrade __tmp = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
-                if (__tmp != null)
+                PlayerOutPostUpgrade activeUpgrade = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+                if (activeUpgrade != null)
                 {
-                    __tmp.activated = false;
+                    activeUpgrade.activated = false;
                 }
 
                 // New upgrades start equipped, which matches the true, true passed to

@@ -220,8 +220,8 @@ public class Player : MonoBehaviour
 
 	void InitContainer()
 	{
-		Transform PlayerParentGO = GameObject.Find("PlayerContainer").transform;
-		container = PlayerParentGO.transform.Find("Player").transform;
+		Transform playerContainer = GameObject.Find("PlayerContainer").transform;
+		container = playerContainer.transform.Find("Player").transform;
 	}
 
 	/// <summary>
@@ -307,11 +307,11 @@ public class Player : MonoBehaviour
 	{
 		hud.ShowOutOfAmmo(false);
 		hud.EnableGrenadeButton (false);
-		hud.EnableAnimButton (false);
+		hud.EnableAimButton (false);
 		hud.SetActionWhenTouchAim (null);
 		hud.SetActionWhenGrenadeLaunched (null);
 		if (gun.GetType () == typeof(GunAK47VIP)) {
-			hud.EnableAnimButton (true);
+			hud.EnableAimButton (true);
 			hud.SetActionWhenTouchAim (OnTouchAim);
 		}
 		else if (gun.GetType () == typeof(GunM4A1VIP)) {

@@ -273,7 +273,7 @@ public class WeaponShopScene : MonoBehaviour
                     dialog.SetAboutToEquipGunName(selectedWeapon);
                     // After equipping, the bottom cards are rebuilt so the equipped marks update, and the
                     // gun's card and panel are shown again.
-                    dialog.SetOkAction((a1,a2,a3,a4)=>{
+                    dialog.SetOkAction((_,_,_,_)=>{
                         UpdateViewForBottomGun();
                         listGunInShop[selectedGunIdx].SetSelected(true);
                         OnClickGun(selectedWeapon);
