@@ -81,7 +81,6 @@ public class BarrelFilter : MonoBehaviour
         {
             return;
         }
-        int bulletInCargo = (int)((obj as EventMessage).data);
         // The aim ray heats the spread, while the laser's ray request does not.
         Ray ray = GetAimRay(true);
         EventManager.fire(Constants.ZCEvent.OnBulletThroughFilter.ToString(), EventMessage.Create(transform, ray));

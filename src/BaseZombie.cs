@@ -119,8 +119,7 @@ public abstract class BaseZombie : MonoBehaviour {
 		agent = GetComponent<NavMeshAgent> ();
 		listWeakSpot = Utils.FindGameObjectsWithTag (gameObject, Constants.Tag_ZombieVulnerableSpot);
 
-		Constants.ZCEvent evt = Constants.ZCEvent.GunHit2;
-		EventManager.registerIfNotRegister (evt.ToString(), OnGunHit);
+		EventManager.registerIfNotRegister (Constants.ZCEvent.GunHit2.ToString(), OnGunHit);
 		EventManager.registerIfNotRegister (Constants.ZCEvent.WallCollapsed.ToString(), OnWallCollapsed);
 
 	}
@@ -197,8 +196,7 @@ public abstract class BaseZombie : MonoBehaviour {
 		Constants.HitLimp hitLimp = GetHitLimp (hitInfo.rayCastInfo.collider);
 		if (hitLimp == Constants.HitLimp.Head) {
 			HideLimp (hitLimp);
-			Constants.ZCEvent evt = Constants.ZCEvent.BulletHitHead;
-			EventManager.fire (evt.ToString (), true);
+			EventManager.fire (Constants.ZCEvent.BulletHitHead.ToString (), true);
 		}
 			
 		if (GetZombieType () != Constants.ZCZombie.Nemesis) {
@@ -287,8 +285,7 @@ public abstract class BaseZombie : MonoBehaviour {
 	/// lists.
 	/// </summary>
 	void OnDestroy() {
-		Constants.ZCEvent evt = Constants.ZCEvent.GunHit2;
-		EventManager.removeListener(evt.ToString(), OnGunHit);
+		EventManager.removeListener(Constants.ZCEvent.GunHit2.ToString(), OnGunHit);
 
 		EventManager.removeListener(Constants.ZCEvent.WallCollapsed.ToString(), OnWallCollapsed);
 	}
@@ -325,7 +322,7 @@ public abstract class BaseZombie : MonoBehaviour {
 	}
 
 	protected float GetHPRatio() {
-		return (float)hp / initHP;
+		return hp / initHP;
 	}
 
 	protected void OnDead() {
@@ -530,8 +527,7 @@ public abstract class BaseZombie : MonoBehaviour {
 				Debug.Log ("reached des : " + currentDestinationIdx);
 			} else {
 				if (zombieTargetName == Constants.ZombieTargetName_MainGate) {
-					Constants.ZCEvent evtReqWall = Constants.ZCEvent.Request_IsWallCollapsed;
-					PassingData.Res_IsWallCollapsed res = EventManager.Request<PassingData.Res_IsWallCollapsed> (evtReqWall.ToString (), null);
+					PassingData.Res_IsWallCollapsed res = EventManager.Request<PassingData.Res_IsWallCollapsed> (Constants.ZCEvent.Request_IsWallCollapsed.ToString (), null);
 					if (!res.collapsed) {
 						PerformAtkAnim ();
 						reachedAtkTarget = true;

@@ -43,9 +43,6 @@ public class Bat : BaseZombie {
 
 		// One hit point, so any damage kills.
 		this.initHP = this.hp = 1;
-		float speed = this.cfgFlySpeed;
-		float rotationS = cfgRotationSpeed;
-		float offsetToC = cfgOffsetToCenter;
 
 		listFlyPoints = new List<GameObject>();
 

@@ -113,11 +113,10 @@ public class IngameHUD : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the flare is drawn; the weapon passed in is cast but not otherwise used.
+    /// Only the flare is drawn; the weapon passed in is not used.
     /// </summary>
     private void OnUpdateGunFireFx(object obj)
     {
-        Constants.ZCWeapon weapon = (Constants.ZCWeapon)obj;
         DrawFlare();
     }
 

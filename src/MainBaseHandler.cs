@@ -140,7 +140,6 @@ public class MainBaseHandler : MonoBehaviour {
     }
 
     void OnSpawnZombie(List<ModelSpawnTimeline.SpawnInfo> listSpawnInfo) {
-        Object obj = ResourceLoader.Ins.Load<Object>("Characters/Walker");
         Object objSkinner = ResourceLoader.Ins.Load<Object>("Characters/Skinner");
         List<Vector3> listPoints = new List<Vector3>();
         foreach (ModelSpawnTimeline.SpawnInfo sp in listSpawnInfo) {

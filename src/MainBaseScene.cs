@@ -219,7 +219,7 @@ public class MainBaseScene : MonoBehaviour
         MainBaseHandler.SlotLocationInfo slotLocation = null;
         // The camera flies only when the slot changes; clicking the same slot again refreshes the
         // list but leaves the camera where it is.
-        if ((object)preSelectedSlot != slot)
+        if (preSelectedSlot != slot)
         {
             preSelectedSlot = slot;
 
@@ -240,7 +240,6 @@ public class MainBaseScene : MonoBehaviour
         if (autoSelectFirstItem)
         {
             //Next click automatically
-            PlayerOutPostUpgrade playerUpgradeAtSlot = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(slot);
             // Needs at least one config for the slot, because index 0 is read directly.
             OnClickUpgradeItem(outPostUpgradeCfgs[0], isOwned, isEquiped);
         }

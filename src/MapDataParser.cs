@@ -70,8 +70,7 @@ public class MapDataParser {
     }
 
     public static DataConfigFile ParseDataConfigFile(string jsonString) {
-        DataConfigFile data = JsonUtility.FromJson<DataConfigFile>(jsonString);
-        return data;
+        return JsonUtility.FromJson<DataConfigFile>(jsonString);
     }
 
     [Serializable]
@@ -99,8 +98,7 @@ public class MapDataParser {
     }
 
     public static SpecialCase ParseSpecicalCase(string jsonString) {
-        SpecialCase data = JsonUtility.FromJson<SpecialCase>(jsonString);
-        return data;
+        return JsonUtility.FromJson<SpecialCase>(jsonString);
     }
 
     [Serializable]
@@ -148,7 +146,6 @@ public class MapDataParser {
     /// Parse to OtherConfig
     /// </summary>
     internal static OtherConfig ParseOtherConfig(string jsonString) {
-        OtherConfig data = JsonUtility.FromJson<OtherConfig>(jsonString);
-        return data;
+        return JsonUtility.FromJson<OtherConfig>(jsonString);
     }
 }

@@ -96,50 +96,41 @@ public class Player : MonoBehaviour
 		{
 			if (weapon == Constants.ZCWeapon.M4A1)
 			{
-				GunM4A1 gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1_WithHand.ToString()))).GetComponent<GunM4A1>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1_WithHand.ToString())).GetComponent<GunM4A1>();
 			}
 			// This is a separate if, not an else if, so for M4A1 the chain below is still tested
 			// but matches nothing.
 			if (weapon == Constants.ZCWeapon.M4A1VIP)
 			{
-				GunM4A1VIP gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1VIP_WithHand.ToString()))).GetComponent<GunM4A1VIP>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1VIP_WithHand.ToString())).GetComponent<GunM4A1VIP>();
 			}
 
 			else if (weapon == Constants.ZCWeapon.Glock)
 			{
-				GunGlock gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.Glock_WithHand.ToString()))).GetComponent<GunGlock>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.Glock_WithHand.ToString())).GetComponent<GunGlock>();
 			}
 			else if (weapon == Constants.ZCWeapon.KSG)
 			{
-				GunKSG gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.KSG_WithHand.ToString()))).GetComponent<GunKSG>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.KSG_WithHand.ToString())).GetComponent<GunKSG>();
 			}
 			else if (weapon == Constants.ZCWeapon.P90) {
-				GunP90 gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.P90_WithHand.ToString()))).GetComponent<GunP90>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.P90_WithHand.ToString())).GetComponent<GunP90>();
 				localRotation = new Vector3(-4.43f, 0, 0);
 			}
 			else if (weapon == Constants.ZCWeapon.P90VIP) {
-				GunP90VIP gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.P90VIP_WithHand.ToString()))).GetComponent<GunP90VIP>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.P90VIP_WithHand.ToString())).GetComponent<GunP90VIP>();
 				localRotation = new Vector3(-4.43f, 0, 0);
 			}
 			else if (weapon == Constants.ZCWeapon.AK47){
-				GunAK47 gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.AK47_WithHand.ToString()))).GetComponent<GunAK47>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.AK47_WithHand.ToString())).GetComponent<GunAK47>();
 			}
 			else if (weapon == Constants.ZCWeapon.AK47VIP){
-				GunAK47VIP gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.AK47VIP_WithHand.ToString()))).GetComponent<GunAK47VIP>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.AK47VIP_WithHand.ToString())).GetComponent<GunAK47VIP>();
 				localRotation = new Vector3(-4.43f, 0, 0);
 			}
 			else if (weapon == Constants.ZCWeapon.Tesla)
 			{
-				GunTesla gun = ((GameObject)Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.Tesla_WithHand.ToString()))).GetComponent<GunTesla>();
-				createdWeapon = gun;
+				createdWeapon = Instantiate((GameObject)ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.Tesla_WithHand.ToString())).GetComponent<GunTesla>();
 			}
 			else if (weapon == Constants.ZCWeapon.Katana)
 			{

@@ -79,8 +79,7 @@ public class StoreScene : MonoBehaviour
             }
         });
 
-        var evtRegisteredName = ZCEvent.UI_Click_Yes_BuyBoost.ToString();
-        EventManager.registerIfNotRegister(evtRegisteredName, OnClickYesToBuyBoost);
+        EventManager.registerIfNotRegister(ZCEvent.UI_Click_Yes_BuyBoost.ToString(), OnClickYesToBuyBoost);
 
         EventManager.registerIfNotRegister(ZCEvent.UI_Click_Yes_BuyItem.ToString(), OnClickYesToBuyItem);
     }
@@ -264,9 +263,8 @@ public class StoreScene : MonoBehaviour
             SetItemSelling(container.GetChild(i), info.name, info.amount, info.priceGold, info.bonus,
                 info, itemInfo =>
                 {
-                    var itemInfoo = itemInfo as ItemInfo;
                     var dlg = DialogMan.Ins.CreateDialogConfirmBuy();
-                    dlg.SetInfo(itemInfoo);
+                    dlg.SetInfo(itemInfo as ItemInfo);
                 });
         }
     }

@@ -221,7 +221,7 @@ public class WeaponShopScene : MonoBehaviour
                 Destroy(curViewGun);
                 
         }
-            var viewGun =Instantiate(ResourceLoader.Ins.Load<GameObject>("WeaponInShop/"+Mapping.GetWeaponSprite(selectedWeapon))) as GameObject;
+            var viewGun =Instantiate(ResourceLoader.Ins.Load<GameObject>("WeaponInShop/"+Mapping.GetWeaponSprite(selectedWeapon)));
             // SetParent keeps the world rotation, so the prefab's own rotation is captured first
             // and restored as the local rotation afterwards.
             var prevRot = viewGun.transform.localRotation.eulerAngles;

@@ -51,7 +51,7 @@ public class WorldMapScene : MonoBehaviour
 			// dialog.
 			if (PlayerSave.Ins.LastLoginDay != Utils.GetCurrentDayOfYear()) //only show one time a day
 			{
-				var dialogD = DialogMan.Ins.CreateDialogDailyLogin();
+				DialogMan.Ins.CreateDialogDailyLogin();
 			}
 		
 			// Written after the checks above, which need the old value; saving here persists both
@@ -120,7 +120,7 @@ public class WorldMapScene : MonoBehaviour
 		btnEventSample.gameObject.SetActive(false);
 		btnEventSample.onClick.AddListener(() =>
 		{
-			var dialog = DialogMan.Ins.CreateDialogFirstTimeCharge();
+			DialogMan.Ins.CreateDialogFirstTimeCharge();
 		});
 
 		Utils.FindDeepChild(transform, "btnTest").GetComponent<Button>().onClick.AddListener(() =>
@@ -131,7 +131,7 @@ public class WorldMapScene : MonoBehaviour
 		var btnDailyLogin = Utils.FindDeepChild(transform, "btnDailyLogin").GetComponent<Button>();
 		btnDailyLogin.onClick.AddListener(() =>
 		{
-			var dialog = DialogMan.Ins.CreateDialogDailyLogin();
+			DialogMan.Ins.CreateDialogDailyLogin();
 		});
 
 		var btnQuickPlay = Utils.FindDeepChild(transform, "btnQuickPlay").GetComponent<Button>();
@@ -212,7 +212,7 @@ public class WorldMapScene : MonoBehaviour
 			if (Controller.Ins.CanPopupTeslaSale())
 			{
 
-				var dialog = DialogMan.Ins.CreateDialogSaleOff();
+				DialogMan.Ins.CreateDialogSaleOff();
 				// Flag set so later map visits can skip the automatic sale popup.
 				Controller.Ins.showedPopupTeslaSale = true;
 			}
@@ -220,14 +220,12 @@ public class WorldMapScene : MonoBehaviour
 
 		if (TutorialHandler.Ins.IsTutorialAvailable())
 		{
-			var eve = ZCEvent.FirstTimePlay;
-			EventManager.fire(eve.ToString(),null);
+			EventManager.fire(ZCEvent.FirstTimePlay.ToString(),null);
 		}
 
-		var eveOneSecond = ZCEvent.OnOneSecond;
 		// registerIfNotRegister avoids stacking duplicate handlers when Start runs on a fresh
 		// instance before the old one's OnDestroy has removed its own.
-		EventManager.registerIfNotRegister(eveOneSecond.ToString(), OnOneSecond);
+		EventManager.registerIfNotRegister(ZCEvent.OnOneSecond.ToString(), OnOneSecond);
 		EventManager.registerIfNotRegister(ZCEvent.OnboughtSaleOffTesla.ToString(), OnboughtSaleOffTesla);
 	}
 
@@ -264,8 +262,7 @@ public class WorldMapScene : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		var eve = ZCEvent.OnOneSecond;
-		EventManager.removeListener(eve.ToString(), OnOneSecond);
+		EventManager.removeListener(ZCEvent.OnOneSecond.ToString(), OnOneSecond);
 		EventManager.removeListener(ZCEvent.OnboughtSaleOffTesla.ToString(), OnboughtSaleOffTesla);
 	}
 
