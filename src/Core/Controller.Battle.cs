@@ -85,11 +85,11 @@ public partial class Controller
     /// The zombie dies in slow motion, with the input off, for slowMoTime of game time (the HUD may be gone by
     /// then, when the player left the level).
     /// </summary>
-    public void PerformSlowMo(BaseZombie zombie, HitInfo hitInfo, Action onDone)
+    public void PerformSlowMo(BaseZombie zombie, HitInfo hitInfo, Action dieInSlowMo)
     {
         Time.timeScale = slowMoScale;
         IngameHUD.Ins.EnableInput(false);
-        onDone();
+        dieInSlowMo();
         Invoker.invoke(() =>
         {
             Time.timeScale = 1;

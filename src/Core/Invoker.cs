@@ -16,7 +16,7 @@ public static class Invoker
         public object param;
         public float remaining;
         public int firstFrame;
-        public bool cancelled;
+        public bool done;
     }
 
     class Runner : MonoBehaviour
@@ -61,10 +61,10 @@ public static class Invoker
         {
             if ((call.key as Action<object>) == action)
             {
-                call.cancelled = true;
+                call.done = true;
             }
         }
-        calls.RemoveAll(call => call.cancelled);
+        calls.RemoveAll(call => call.done);
     }
 
     static void Schedule(Delegate key, Action<object> action, object param, float delay, int firstFrame)
@@ -90,7 +90,7 @@ public static class Invoker
     {
         foreach (PendingCall call in calls.ToArray())
         {
-            if (call.cancelled || Time.frameCount < call.firstFrame)
+            if (call.done || Time.frameCount < call.firstFrame)
             {
                 continue;
             }
@@ -101,7 +101,7 @@ public static class Invoker
             {
                 continue;
             }
-            call.cancelled = true;
+            call.done = true;
             calls.Remove(call);
             call.action(call.param);
         }

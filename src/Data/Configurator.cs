@@ -75,7 +75,7 @@ public class Configurator
     private List<ItemInfo> items = new List<ItemInfo>();
     private List<BoostItemInfo> boosts;
     private List<InAppConfig> inApps = new List<InAppConfig>();
-    private OutPostCfg outPost;
+    private OutPostCfg outPostCfg;
 
     public static void Load()
     {
@@ -83,7 +83,7 @@ public class Configurator
         cfg.maps = MapDataParser.Parse(Read("maps"));
         cfg.values = JsonUtility.FromJson<GameValues>(Read("game"));
         cfg.guns = JsonUtility.FromJson<GunList>(Read("guns")).guns;
-        cfg.outPost = JsonUtility.FromJson<OutPostCfg>(Read("outpost"));
+        cfg.outPostCfg = JsonUtility.FromJson<OutPostCfg>(Read("outpost"));
         StoreCfg store = JsonUtility.FromJson<StoreCfg>(Read("store"));
         cfg.boosts = store.boosts;
         foreach (ItemEntry e in store.items)
@@ -151,7 +151,7 @@ public class Configurator
 
     public M_OutPost GetPlayerMainOutPost()
     {
-        return outPost.outPost;
+        return outPostCfg.outPost;
     }
 
     /// <summary>
@@ -159,7 +159,7 @@ public class Configurator
     /// </summary>
     public List<BaseUpgradeCfg.OutPostUpgradeCfg> GetListOutPostUpgradeCfgFromSlot(Constants.M_SlotUpgradeType type, Constants.OutPostUpgradeID id)
     {
-        return outPost.upgrades.FindAll(u => u.upgradeType == type && (id == Constants.OutPostUpgradeID.None || u.upgradeID == id));
+        return outPostCfg.upgrades.FindAll(u => u.upgradeType == type && (id == Constants.OutPostUpgradeID.None || u.upgradeID == id));
     }
 
     public List<GunConfigurator> GetListGunConfig()
