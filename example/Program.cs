@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-    const float FramesAfterCommand = 0.3f;
+    const float SecondsAfterCommand = 0.3f;
 
     static void Main(string[] args)
     {
@@ -56,7 +56,7 @@ static class Program
             case "show": Show(path); return;
             default: Console.WriteLine("unknown command: " + command); return;
         }
-        Host.Run(FramesAfterCommand);
+        Host.Run(SecondsAfterCommand);
     }
 
     static GameObject Find(string path)

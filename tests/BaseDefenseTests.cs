@@ -17,7 +17,7 @@ public class BaseDefenseTests : GameTest, IDisposable
     readonly TextWriter stdout = Console.Out;
     readonly StringWriter log = new StringWriter();
     // How near the failed point the nearest zombie is when one reaches the main outpost.
-    float reachedAt = float.MaxValue;
+    float nearestToFailedPoint = float.MaxValue;
 
     public BaseDefenseTests()
     {
@@ -35,7 +35,7 @@ public class BaseDefenseTests : GameTest, IDisposable
     void OnReached(object target)
     {
         if ((string)target == ZombieTargetName_MainOutPost)
-            reachedAt = Math.Min(reachedAt, Zombies().Min(z => Vector3.Distance(z.transform.position, failedPoint)));
+            nearestToFailedPoint = Math.Min(nearestToFailedPoint, Zombies().Min(z => Vector3.Distance(z.transform.position, failedPoint)));
     }
 
     bool GameOver() { return log.ToString().Contains("Game Over"); }
@@ -52,7 +52,7 @@ public class BaseDefenseTests : GameTest, IDisposable
 
     static void RunUntil(Func<bool> done, float seconds)
     {
-        for (int i = 0; i < seconds * 30 && !done(); i++)
+        for (int i = 0; i < seconds / Host.FrameTime && !done(); i++)
             Host.Step();
         Assert.True(done());
     }
@@ -82,7 +82,7 @@ public class BaseDefenseTests : GameTest, IDisposable
         Host.Run(1.1f);
         Assert.Equal(-5, Host.FindPath("MainBaseHandler/Map/MainBaseSlotInfo/Wall/Wall1(Clone)").transform.localPosition.y, 3);
         RunUntil(GameOver, 30);
-        Assert.True(reachedAt <= 1.6f);
+        Assert.True(nearestToFailedPoint <= 1.6f);
     }
 
     [Fact]
@@ -160,6 +160,6 @@ public class BaseDefenseTests : GameTest, IDisposable
         StartDefense();
         Hit(500, ZombieTargetName_MainGate);
         RunUntil(GameOver, 20);
-        Assert.True(reachedAt <= 1.6f);
+        Assert.True(nearestToFailedPoint <= 1.6f);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using W = Constants.ZCWeapon;
 
-/// <summary>The battle on the level scene, driven from the HUD's controls, with a Boomer of the first commit as the target.</summary>
+/// <summary>The battle on the level scene, driven from the HUD's controls, with a hand-built Boomer as the target.</summary>
 public class BattleTests : GameTest
 {
     const string Level = "City";

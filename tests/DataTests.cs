@@ -14,10 +14,10 @@ public class DataTests : GameTest
         PlayerSave.Load();
     }
 
-    static JsonElement File(string name)
+    static JsonElement ConfigJson(string name)
     {
         string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Config", name + ".json");
-        return JsonDocument.Parse(System.IO.File.ReadAllText(path)).RootElement;
+        return JsonDocument.Parse(File.ReadAllText(path)).RootElement;
     }
 
     static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "player.json"); } }
@@ -26,7 +26,7 @@ public class DataTests : GameTest
     public void ConfigGettersAgreeWithTheFiles()
     {
         var cfg = Configurator.Ins;
-        var game = File("game");
+        var game = ConfigJson("game");
         Assert.Equal(game.GetProperty("waveDelay").GetSingle(), cfg.GetWaveDelay());
         Assert.Equal(game.GetProperty("maxSaleOffTeslaTimeInSeconds").GetInt32(), cfg.GetMaxSaleOffTeslaTimeInSeconds());
         Assert.Equal(game.GetProperty("dmgMultByLimp")[(int)HitLimp.Head].GetSingle(), cfg.GetDmgMultBaseOnLimp(HitLimp.Head, null));
@@ -35,17 +35,17 @@ public class DataTests : GameTest
         Assert.Equal(game.GetProperty("dailyBonus").GetArrayLength(), cfg.GetDailyBonusCfg().Count);
         Assert.Equal(game.GetProperty("archievements").GetArrayLength(), cfg.GetListArchievementCfg().Count);
 
-        var map = File("maps").GetProperty("maps")[1];
+        var map = ConfigJson("maps").GetProperty("maps")[1];
         Assert.Equal(map.GetProperty("mapName").GetString(), cfg.GetMapData(2).mapName);
         Assert.Equal(map.GetProperty("reward").GetProperty("exp").GetInt32(), cfg.GetMapData(2).reward.exp);
-        Assert.Null(cfg.GetMapData(File("maps").GetProperty("maps").GetArrayLength() + 1));
+        Assert.Null(cfg.GetMapData(ConfigJson("maps").GetProperty("maps").GetArrayLength() + 1));
 
         foreach (ZCWeapon weapon in Enum.GetValues<ZCWeapon>().Where(w => w != ZCWeapon.None))
             Assert.Equal(weapon, cfg.GetWeaponConfig(weapon).weaponName);
-        var ksg = File("guns").GetProperty("guns").EnumerateArray().First(g => g.GetProperty("weaponName").GetInt32() == (int)ZCWeapon.KSG);
+        var ksg = ConfigJson("guns").GetProperty("guns").EnumerateArray().First(g => g.GetProperty("weaponName").GetInt32() == (int)ZCWeapon.KSG);
         Assert.Equal(ksg.GetProperty("buyDollar").GetInt32(), cfg.GetWeaponConfig(ZCWeapon.KSG).buyDollar);
 
-        var store = File("store");
+        var store = ConfigJson("store");
         Assert.Equal(new[] { Item.Grenade, Item.Medkit }, cfg.GetItemList().Select(i => i.name));
         Assert.Equal(Enum.GetValues<BoostItem>(), cfg.GetListBoostItemInfo().Select(b => b.name));
         Assert.Equal(store.GetProperty("inApps").GetArrayLength(), cfg.GetListInappGold().Count + cfg.GetListInappCash().Count);
@@ -108,9 +108,9 @@ public class DataTests : GameTest
         PlayerSave.Ins.AddDollar(5);
         Controller.Ins.SchedulePlayerSave();
         Controller.Ins.SchedulePlayerSave();
-        Assert.DoesNotContain("\"dollar\":" + PlayerSave.Ins.GetDollar(), System.IO.File.ReadAllText(SaveFile));
+        Assert.DoesNotContain("\"dollar\":" + PlayerSave.Ins.GetDollar(), File.ReadAllText(SaveFile));
         Host.Run(2 * Host.FrameTime);
-        Assert.Contains("\"dollar\":" + PlayerSave.Ins.GetDollar(), System.IO.File.ReadAllText(SaveFile));
+        Assert.Contains("\"dollar\":" + PlayerSave.Ins.GetDollar(), File.ReadAllText(SaveFile));
 
         var controller = Controller.Ins;
         Host.LoadSceneNow("Menu");

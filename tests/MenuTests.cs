@@ -79,7 +79,7 @@ public class MenuTests : GameTest
     public void TheDailyBonusIsGivenOnceADay()
     {
         DailyBonusCfg bonus = Configurator.Ins.GetDailyBonusCfg()[0];
-        int gold = PlayerSave.Ins.GetGold(), dollar = PlayerSave.Ins.GetDollar();
+        int dollar = PlayerSave.Ins.GetDollar();
         // A new player's world map (the tutorial's) records no day: the button's dialog gives the bonus once.
         StartGame();
         for (int i = 0; i < 2; i++)
@@ -89,7 +89,7 @@ public class MenuTests : GameTest
         }
         Assert.Equal(dollar + bonus.dollar, PlayerSave.Ins.GetDollar());
 
-        gold = PlayerSave.Ins.GetGold();
+        int gold = PlayerSave.Ins.GetGold();
         dollar = PlayerSave.Ins.GetDollar();
         Login(1, 0);
         Assert.Equal(gold + bonus.gold, PlayerSave.Ins.GetGold());

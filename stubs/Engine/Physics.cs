@@ -160,17 +160,17 @@ namespace UnityEngine
             Vector3 step = velocity * dt;
             var ray = new Ray(transform.position, step);
             float best = step.magnitude;
-            Vector3 stop = Vector3.zero;
+            Vector3 landingNormal = Vector3.zero;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
                 if (c.enabled && c.transform.root != transform.root && c.Raycast(ray, out float distance, out Vector3 normal)
                     && normal.y > 0 && distance <= best)
                 {
                     best = distance;
-                    stop = normal;
+                    landingNormal = normal;
                 }
-            if (stop != Vector3.zero)
+            if (landingNormal != Vector3.zero)
                 velocity = Vector3.zero;
-            transform.position = ray.GetPoint(best) + stop * 0.001f;
+            transform.position = ray.GetPoint(best) + landingNormal * 0.001f;
         }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
